@@ -1,0 +1,18 @@
+namespace UnityEngine.UI
+{
+    /// <summary>
+    /// add in canvas layout ignored graphic
+    /// </summary>
+    public class Empty4Raycast : MaskableGraphic
+    {
+        protected Empty4Raycast()
+        {
+            useLegacyMeshGeneration = false;
+        }
+
+        protected override void OnPopulateMesh(VertexHelper toFill)
+        {
+            toFill.Clear();
+        }
+    }
+}
