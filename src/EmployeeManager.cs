@@ -331,7 +331,7 @@ public class EmployeeManager : MonoBehaviour
             // Every record is followed by '#', the separator ReadLocalEmployeeData splits on.
             tempData += Json.ToJson(employeeDataList[i]) + "#";
         }
-        FileManager.Instance.SaveFile(GamePath.Instance.UserDataPath + "Employee.txt", tempData, false);
+        FileManager.Instance.SaveFile(GamePath.Instance.UserDataPath + "Employee.txt", tempData, true);
     }
 
     void OnDestroy()

@@ -105,6 +105,7 @@ public class GTSceneManager : MonoBehaviour
     void Start()
     {
         _instance = this;
+        _currentScene = SceneManager.GetActiveScene().name;
         DontDestroyOnLoad(this);
     }
 

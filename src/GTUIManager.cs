@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Gt;
 
 public class GTUIManager
 {
@@ -236,7 +237,11 @@ public class GTUIManager
     public void UnRegisterWindowCloseListener(string winName, CloseWinCallBack callBack)
     {
         if (windowCloseEvent.ContainsKey(winName))
+        {
             windowCloseEvent[winName] -= callBack;
+            if (windowCloseEvent[winName] == null)
+                windowCloseEvent.Remove(winName);
+        }
     }
 
     public void OpenMask()
@@ -279,6 +284,7 @@ public class GTUIManager
     public enum DialogButton
     {
         OK,
-        Cancel
+        Cancel,
+        Close
     }
 }

@@ -16,7 +16,7 @@ public class PlayingWin: GTWindow
         returnBtn = transform.Find("tabBg/returnBtn/btn").GetComponent<Button>();
         returnBtn.onClick.AddListener(OnClickReturn);
         LoadCompelet();
-        if (!GTUIManager.Instance.CheckHasOtherWinOpened()) { if (GTSceneManager.Instance.currentScene != "LoginScene") { StartCoroutine(StartOpenBanner()); } }
+        if (!GTUIManager.Instance.CheckHasOtherWinOpened()) { if (GTSceneManager.Instance.currentScene != "loginScene") { StartCoroutine(StartOpenBanner()); } }
     }
     IEnumerator StartOpenBanner()
     {
@@ -26,7 +26,7 @@ public class PlayingWin: GTWindow
     void OnClickReturn()
     {
         AudioManager.GetInstance().PlaySound("ClickBtn");
-        if (!GTUIManager.Instance.CheckHasOtherWinOpened()) { if (GTSceneManager.Instance.currentScene != "LoginScene") { UIbtnManager.instance.CloseBanner(); } }
+        if (!GTUIManager.Instance.CheckHasOtherWinOpened()) { if (GTSceneManager.Instance.currentScene != "loginScene") { UIbtnManager.instance.CloseBanner(); } }
         Close();
 
     }

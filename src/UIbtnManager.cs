@@ -7,6 +7,7 @@ using BD;
 using DG.Tweening;
 using Umeng;
 using TelnoTec;
+using Gt;
 
 public class UIbtnManager : MonoBehaviour
 {

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using Gt;
 
 public class personCenterWin : GTWindow 
 {

@@ -1,0 +1,51 @@
+// Test harness: starts the stand-in server once on a loopback port, and starts the game afresh
+// (the start's scenes, the engine and the game's statics cleared, as a new process would have them).
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine.StandIn;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    static string url;
+    static StringWriter output = new StringWriter();
+    public static string Output => output.ToString();
+    public static int Players;
+
+    public static void Start(bool keepSaves = false)
+    {
+        if (url == null)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            GameServerHost.Create(new[] { "--urls", url }).StartAsync().Wait();
+            Environment.SetEnvironmentVariable("GAME_SERVER", url);
+            Scenes.Register();
+        }
+        if (!keepSaves)
+            Environment.SetEnvironmentVariable("GAME_DATA", Directory.CreateTempSubdirectory("game").FullName);
+        Player.Reset();
+        foreach (var t in typeof(GameManager).Assembly.GetTypes())
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly && !f.FieldType.IsValueType && f.FieldType != typeof(string) && !f.FieldType.IsArray && !t.ContainsGenericParameters)
+                    f.SetValue(null, null);
+        output = new StringWriter();
+        Console.SetOut(output);
+        Player.Boot("loginScene");
+        Player.Step(2);
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (var c in commands) { Player.Command(c); Player.Step(); }
+    }
+
+    public static bool Until(Func<bool> done, float seconds = 10) => Player.RunUntil(done, seconds);
+    public static bool Saw(string text, float seconds = 10) => Until(() => Output.Contains(text), seconds);
+    public static void Wait(float seconds) => Player.Step((int)(seconds * 30));
+    public static string Tree(string path = "") { int at = Output.Length; Player.Command("tree " + path); return Output.Substring(at); }
+}
