@@ -39,6 +39,17 @@ public static class Play
         Player.Step(2);
     }
 
+    // A first start through the agreement and a WeChat login, up to the main screen of the game scene.
+    public static void Login(string code)
+    {
+        Start();
+        Wait(0.2f);
+        Do("click UI/tooltip/AgreementWin(Clone)/bg/bg/okBtn", "click login/bg/wxbtn");
+        Assert.True(Saw("[native] weiLogin"));
+        Do("send Social LoginCallback " + code);
+        Assert.True(Until(() => UnityEngine.GameObject.Find("main/addLevelBtn/lv") != null && Tree("main").Contains("Lv.")));
+    }
+
     public static void Do(params string[] commands)
     {
         foreach (var c in commands) { Player.Command(c); Player.Step(); }
