@@ -114,6 +114,10 @@ public class LoginScene : MonoBehaviour {
             GameManager.GetInstance().curLoginData.defaultAgree = defaultAgree;
             GameManager.GetInstance().SaveLoginData();//游戏中记录登录信息调用该方法保存
         }
+        else
+        {
+            ClearLoginData();
+        }
     }
  
 
