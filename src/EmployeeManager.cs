@@ -261,13 +261,13 @@ public class EmployeeManager : MonoBehaviour
                     {
                         Debug.LogError("存时间出了问题");
                     }
-                    if (tempTimes < employeeDataList[i].StatePersistentTime)
+                    if (tempTimes < 30)
                     {
-                        employeeDataList[i].StatePersistentTime = tempTimes;
+                        employeeDataList[i].StatePersistentTime = 30 - tempTimes;
                     }
                     // Once active time and cooldown have both passed since the skill was used, the
                     // record is ready again with both counters back at 30.
-                    if (tempTimes >= employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes)
+                    if (tempTimes >= 30 + employeeDataList[i].StateCDTimes)
                     {
                         employeeDataList[i].es = EmployeeState.ReadWork;
                         employeeDataList[i].StatePersistentTime = 30;
@@ -276,7 +276,7 @@ public class EmployeeManager : MonoBehaviour
                     // Example with saved counters 30 and 30 and 40 seconds passed: neither earlier
                     // test applies, so the record becomes Idle with StateCDTimes = 30 + 30 - 40 =
                     // 20 seconds of cooldown left.
-                    if (tempTimes >= employeeDataList[i].StatePersistentTime && tempTimes < employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes)
+                    if (tempTimes >= 30 && tempTimes < 30 + employeeDataList[i].StateCDTimes)
                     {
                         employeeDataList[i].es = EmployeeState.Idle;
                         employeeDataList[i].StatePersistentTime = 30;
@@ -291,17 +291,16 @@ public class EmployeeManager : MonoBehaviour
                     {
                         Debug.LogError("存时间出了问题");
                     }
-                    if (tempTimes1 > employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes)
+                    if (tempTimes1 >= employeeDataList[i].StatePersistentTime + 30)
                     {
                         employeeDataList[i].es = EmployeeState.ReadWork;
                         employeeDataList[i].StatePersistentTime = 30;
                         employeeDataList[i].StateCDTimes = 30;
                     }
-                    if (tempTimes1 > employeeDataList[i].StatePersistentTime && tempTimes1 < employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes)
+                    else if (tempTimes1 >= employeeDataList[i].StatePersistentTime)
                     {
                         employeeDataList[i].es = EmployeeState.Idle;
-                        employeeDataList[i].StatePersistentTime = 0;
-                        employeeDataList[i].StateCDTimes = employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes - tempTimes1;
+                        employeeDataList[i].StateCDTimes = employeeDataList[i].StatePersistentTime + 30 - tempTimes1;
                     }
                     else
                     {

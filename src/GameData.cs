@@ -94,6 +94,7 @@ public class LevelUpReturnData
 public class RedPackReturnData
 {
     public int collect;
+    public int amount;
 }
 
 /// <summary>
@@ -169,7 +170,7 @@ public class UnreceivedRedPackData
 /// </summary>
 public class PersonCenterUserInfo
 {
-    public string id;
+    public int id;
     public string share_app_id;
     public string game_nickname;
     public string user_headimgurl;

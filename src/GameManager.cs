@@ -127,6 +127,7 @@ public class GameManager
     public void ConsverGetRedPackData(string json)
     {
         curlRedPackData = Consver<RedPackReturnData>(json) ?? curlRedPackData;
+        userData.amount = curlRedPackData.amount;
     }
 
     public void ConsverGetGoldData(string json)

@@ -86,11 +86,11 @@ public class InvitationWin : GTWindow
         Debug.Log("WXShareCallback.");
         if (code != null && code.Length > 0)
         {
-            GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, "分享成功!"+ code);
+            GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, "分享失败!"+ code);
         }
         else
         {
-            GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, "分享失败!");
+            GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, "分享成功!");
         }
     }
     //初始化显示

@@ -9,6 +9,7 @@ public class Room : MonoBehaviour {
     public RoomData roomData;
     private int level;
     private int currentMoney;
+    private int lastBoxY; // the box's height last frame: a box moving more than 2 units a frame still passes the room
 
     private Transform worker;
     private Transform coinTra;
@@ -175,7 +176,7 @@ public class Room : MonoBehaviour {
     void RecvSkillCDMsg(object[] param)
     {
         EmployeeData data = (EmployeeData)param[0];
-        if (data.employeeId == roomId)
+        if (data.employeeId == roomId && data.et == EmployeeType.roomEmloyee)
         {
             worker.GetComponent<WorkerMove>().Speeding = false;
         }
@@ -217,7 +218,7 @@ public class Room : MonoBehaviour {
         {
             if (((int)RoomManager.GetInstance().box.position.y <= (int)this.transform.position.y))
             {
-                if (((int)RoomManager.GetInstance().box.position.y > (int)this.transform.position.y - 2) && currentMoney != 0)
+                if ((lastBoxY > (int)this.transform.position.y - 2) && currentMoney != 0)
                 {
                     MsgDispather.Instance.SendMessage("ElevatorMoneyMsg", currentMoney);
                     ClearRoomMoney();
@@ -225,6 +226,7 @@ public class Room : MonoBehaviour {
             }
 
         }
+        lastBoxY = (int)RoomManager.GetInstance().box.position.y;
     }
 
     public void OutPutCoins(int money) 

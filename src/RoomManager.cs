@@ -166,5 +166,6 @@ public class RoomManager {
     public void SendLvTenUnLockMsg()
     {
         MsgDispather.Instance.SendMessage("LvTenUnlockMsg");
+        ResetBtn();
     }
 }

@@ -382,6 +382,7 @@ public class personCenterWin : GTWindow
             if (btn == GTUIManager.DialogButton.OK)
             {
                 ClearLoginData();
+                GameManager.GetInstance().curPersonCenterUserInfo = null;
                 AudioManager.GetInstance().OpenSingleAudio();
                 Close();
 

@@ -100,6 +100,7 @@ public class switchWinControl : MonoBehaviour
                     groupWin.transform.SetParent(transform.parent);
                     groupWin.transform.localPosition = Vector3.zero;
                     groupWin.transform.localScale = Vector3.one;
+                    groupWin.AddComponent<DigClubWin>();
                 }
                 else
                 {
@@ -117,6 +118,7 @@ public class switchWinControl : MonoBehaviour
                     personWin.transform.SetParent(transform.parent);
                     personWin.transform.localPosition = Vector3.zero;
                     personWin.transform.localScale = Vector3.one;
+                    personWin.AddComponent<personCenterWin>();
                 }
                 else
                 {

@@ -55,14 +55,24 @@ public static class Scenes
         Inspector.Set(btns, "lvlPress", Child(main, "lvlPress").gameObject);
         Child(main, "rightHouse");
         Child(main, "dayBtn");
-        Root("UIControl", typeof(UIControl));
-        GameObject mine = Root("mine", typeof(InputManager));
+        GameObject uiControl = Root("UIControl", typeof(UIControl));
+        // The mine view sits inside the main canvas object: InputManager drags it in its parent's space.
+        GameObject mine = Child(uiControl, "mine").gameObject;
+        mine.AddComponent<InputManager>();
         Child(mine, "lawn").GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 4000);
         GameObject bg = Root("bg");
         Child(bg, "room");
         Child(bg, "addRoomBtn");
         Child(bg, "house/pipe").GetComponent<RectTransform>().sizeDelta = new Vector2(100, 600);
         Child(bg, "house/pipe/box").GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+        // The room prefab's worker holds its animator driver and mover from the start, as the prefab does.
+        GameObject worker = Resources.Load<GameObject>("Prefabs/room").transform.Find("bg/worker").gameObject;
+        if (worker.GetComponents<WorkerMove>().Length == 0)
+        {
+            worker.AddComponent<Animator>();
+            worker.AddComponent<WorkerAimatorControl>();
+            worker.AddComponent<WorkerMove>();
+        }
         Root("hamal", typeof(Animator), typeof(HamalAnimatorContr), typeof(HamalMove));
         Root("Exit", typeof(Button));
         Child(Root("totalCoin"), "num");

@@ -452,6 +452,7 @@ public class World
     public Reply WithdrawRecords(Player p, Form f)
     {
         Settle(p);
+        if (p.Withdrawals.Count == 0) return Reply.Fail("暂无提现记录", "7013"); // the client shows "no records" only when this fails
         return Reply.Ok(p.Withdrawals.OrderByDescending(w => w.At).Select(w =>
             D(("created_at", Text(w.At)), ("status", w.Status), ("msg", w.Msg), ("amount", w.Amount), ("payType", w.PayType))).ToList());
     }

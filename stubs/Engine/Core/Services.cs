@@ -124,7 +124,8 @@ namespace UnityEngine
             cache[(path, typeof(GameObject))] = go;
             return go;
         }
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+        // A folder or sprite sheet holds the one placeholder that Load gives for its path.
+        public static T[] LoadAll<T>(string path) where T : Object => Load(path, typeof(T)) is T o ? new[] { o } : new T[0];
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };
     }
 }
