@@ -121,9 +121,9 @@ public class DigClubWin : GTWindow
 		curGenerationUnits.text = GameManager.GetInstance ().curGroupWinData.Amount + ".";
 		curGenerationDes.text = string.Format("第{0}阶段X{1}.0倍加速",  GameManager.GetInstance ().curGroupWinData.profit_stage, GameManager.GetInstance ().curGroupWinData.AdditionRatio / 100f);
 
-		float progressNum = ((float)GameManager.GetInstance ().curGroupWinData.friend_profit_stage_total / (float)GameManager.GetInstance ().curGroupWinData.Amount);
+		float progressNum = systemTotalIncome / (float)GameManager.GetInstance ().curGroupWinData.Amount;
 		curProgress.fillAmount = progressNum;
-		curProgressDes.text = string.Format("已解锁{0}%,解锁后 <color=#f9665f>{1}</color> 元现金将自动存入钱包", progressNum.ToString(),GameManager.GetInstance ().curGroupWinData.Amount.ToString());
+		curProgressDes.text = string.Format("已解锁{0:0.###}%,解锁后 <color=#f9665f>{1}</color> 元现金将自动存入钱包", progressNum * 100,GameManager.GetInstance ().curGroupWinData.Amount.ToString());
 
 		int totalTodayIncome = GameManager.GetInstance ().curGroupWinData.direct_profit + GameManager.GetInstance ().curGroupWinData.spread_profit;
 		todayIncomeUnits.text = (totalTodayIncome/1000).ToString() + ".";

@@ -126,7 +126,7 @@ public class GTUIManager
     //关闭窗口，目前只有自己调用
     public void Close(GTWindow win, bool hasScaleEffects = false)
     {
-        GameObject obj = pathPrefabDic[win.path];
+        GameObject obj = win.path != null && pathPrefabDic.ContainsKey(win.path) ? pathPrefabDic[win.path] : null;
         if (obj == null)
         {
             Debug.LogError("关闭的窗口没有缓存起来为NULL");

@@ -214,6 +214,7 @@ public class LoginScene : MonoBehaviour {
         }
         else
         {
+            requesting = false;
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
             Umeng.Analytics.Event("WechatGrantFail");

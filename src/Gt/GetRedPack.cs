@@ -33,15 +33,15 @@ namespace Gt
             {
                 return;
             }
-            if (GuidesModel.instance.isInGuide)
-            {
-                GuideHollowWin win = GTUIManager.Instance.GetWindow<GuideHollowWin>();
-                win.Close();
-            }
             pressDown = true;
             if (TimeManager.GetNowTimeInt() - UIbtnManager.instance.curRequestExpressRewardAdTimes >=
                 UIbtnManager.instance.IncentiveVideosInterval)
             {
+                if (GuidesModel.instance.isInGuide)
+                {
+                    GuideHollowWin win = GTUIManager.Instance.GetWindow<GuideHollowWin>();
+                    win.Close();
+                }
                 SeverAPI.Instance.RequestExpressRewardAd(UIbtnManager.instance.curType, code, CreatADCallBack);
             }
             else

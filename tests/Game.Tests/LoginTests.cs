@@ -120,6 +120,20 @@ public class LoginTests
         Assert.True(Play.Saw("[native] weiLogin"));
     }
 
+    [Fact]
+    public void AFailedWeChatGrantLetsTheNextClickAskAgain()
+    {
+        Play.Start();
+        Play.Wait(0.2f);
+        Play.Do(Agree, "click login/bg/wxbtn");
+        Assert.True(Play.Saw("[native] weiLogin"));
+        Play.Do("send Social LoginCallback"); // the grant failed: no code
+        Play.Do("click login/bg/wxbtn");
+        Assert.True(Play.Until(() => Play.Output.Split("[native] weiLogin").Length == 3));
+        Play.Do("send Social LoginCallback h12-retry");
+        Assert.True(Shown("Lv.1"));
+    }
+
     // Issue 3: a reply's text fills its record and flag; "null" leaves the record and lowers the flag.
     [Fact]
     public void ConsverUserDataFillsRecordAndFlag()

@@ -247,6 +247,7 @@ public class LooseScriptsTests
         Assert.Equal("100%", per.text);
         Assert.True(main == null);
         Assert.True(Play.Until(() => Play.Tree("main").Contains("Lv.1")));
+        Assert.DoesNotContain("[exception]", Play.Output);
     }
 
     // The window attached with `add`; its prefab's bar starts empty.

@@ -423,4 +423,37 @@ public class MainScreenTests
         Assert.Equal(3, Guide.curIndex);
         Assert.True(Guide.isInGuide);
     }
+
+    [Fact]
+    public void TheTutorialsRedPacketOpensOnceTheVideoCoolDownIsOver()
+    {
+        Play.Login("h12-guide");
+        Play.Wait(1.2f);
+        const string G = Tip + "GuideHollow(Clone)/bg";
+        Play.Do("click " + G);
+        Sell();
+        Play.Do("click " + G);
+        Play.Do("click main/addLevelBtn"); // 50 coins: take the video's 80
+        Opens("NetEnoughCoins(Clone)");
+        Play.Do("click " + Tip + "NetEnoughCoins(Clone)/bg/bg/getBtn");
+        Assert.True(Play.Until(() => Coins() == "130/150"));
+        Sell();
+        Assert.True(Play.Until(() => On(Tip + "GuideHollow(Clone)/hollow") && Coins() == "180/150"));
+        Play.Do("click main/addLevelBtn");
+        Assert.True(Play.Until(() => Guide.curIndex == 4));
+        Play.Wait(0.1f);
+        Play.Do("click " + G, "click " + G);
+        Assert.Equal(6, Guide.curIndex);
+        Play.Do("click " + Tip + "GetRedPack(Clone)/bg/bg/getBtn"); // within the cool-down
+        Assert.Contains("视频冷却中", Play.Tree(Tip));
+        Assert.True(On(Tip + "GuideHollow(Clone)/hollow"));
+        var ui = UIbtnManager.instance;
+        Assert.True(Play.Until(() => TimeManager.GetNowTimeInt() - ui.curRequestExpressRewardAdTimes >= ui.IncentiveVideosInterval, 12));
+        Play.Do("click " + Tip + "GetRedPack(Clone)/bg/bg/getBtn");
+        Opens("GetRedPackReturn(Clone)");
+        Assert.Equal(7, Guide.curIndex);
+        Play.Do("click " + G);
+        Assert.False(Guide.isInGuide);
+        Assert.DoesNotContain("[exception]", Play.Output);
+    }
 }

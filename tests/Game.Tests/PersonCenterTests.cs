@@ -337,6 +337,8 @@ public class PersonCenterTests : IDisposable
         Shows("num [Text \"2\"]");
         string club = Play.Tree(Club);
         Assert.Contains("dime [Text \"002\"]", club); // 2/1000 yuan today from b's sale
+        Assert.Contains("已解锁0.02%", club); // 0.002 of the stage's 10 yuan
+        Assert.Equal(0.0002f, GameObject.Find(Club + "/bg/midDes/progress/value").GetComponent<UnityEngine.UI.Image>().fillAmount, 6);
         Assert.DoesNotContain("invator", Play.Tree(Club + "/bg/bottomDes")); // no inviter of mine
         Play.Do("click " + Club + "/bg/topDes/tab/btn");
         Assert.Contains("name [Text \"" + b.Nick + "\"]", Play.Tree(Friends));
