@@ -39,7 +39,9 @@ public static class Scenes
         Root("UmengGame", typeof(TelnoTec.UmengGame));
         Root("GuidesModel", typeof(GuidesModel));
         Root("EmployeeManager", typeof(EmployeeManager));
-        Root("login", typeof(LoginScene));
+        GameObject login = Root("login");
+        Child(login, "bg/show").gameObject.SetActive(false); // the busy mark, shown only during a request
+        login.AddComponent<LoginScene>();
     }
 
     static void BuildGame()

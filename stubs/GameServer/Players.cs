@@ -504,7 +504,7 @@ public class World
     {
         int total = FriendProfit(p), stageMilli = T.Rules.StageAmountYuan * 1000;
         var r = Reply.Ok(D(("FriendProfitTotal", p.Friends.Count + Spread(p).Count()), ("friend_profit_stage_total", total % stageMilli),
-            ("Amount", T.Rules.StageAmountYuan), ("profit_stage", total / stageMilli + 1), ("AdditionRatio", Math.Min(300, 100 + 10 * p.Friends.Count)),
+            ("Amount", T.Rules.StageAmountYuan), ("profit_stage", total / stageMilli + 1), ("AdditionRatio", Math.Min(300, 100 + 100 * p.Friends.Count)),
             ("direct_profit", DirectProfit(p, true)), ("spread_profit", SpreadProfit(p, true)), ("friend_profit_total", total)));
         var i = p.Inviter;
         r.Inviterdata = D(("isbind", i != null), ("user_nickname", i?.Nick ?? ""), ("user_headimgurl", i?.Head ?? ""),

@@ -33,6 +33,7 @@ public class LoginTests
         Assert.Contains("AgreementWin(Clone) [AgreeWin]", Play.Tree("UI/tooltip"));
         Assert.Equal(Color.gray, WeChatColor());
         Assert.DoesNotContain("tab1", Play.Tree("login"));
+        Assert.DoesNotContain("show", Play.Tree("login")); // the busy mark waits for a request
         Play.Do(Agree);
         Assert.DoesNotContain("AgreementWin", Play.Tree("UI/tooltip"));
         Assert.NotEqual(Color.gray, WeChatColor());

@@ -338,6 +338,7 @@ public class PersonCenterTests : IDisposable
         string club = Play.Tree(Club);
         Assert.Contains("dime [Text \"002\"]", club); // 2/1000 yuan today from b's sale
         Assert.Contains("已解锁0.02%", club); // 0.002 of the stage's 10 yuan
+        Assert.Contains("第1阶段X2.0倍加速", club); // one friend of mine
         Assert.Equal(0.0002f, GameObject.Find(Club + "/bg/midDes/progress/value").GetComponent<UnityEngine.UI.Image>().fillAmount, 6);
         Assert.DoesNotContain("invator", Play.Tree(Club + "/bg/bottomDes")); // no inviter of mine
         Play.Do("click " + Club + "/bg/topDes/tab/btn");

@@ -15,6 +15,8 @@ namespace UnityEngine.StandIn
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
         internal static readonly List<Animator> animators = new List<Animator>();
+        // Scripts attached by a typed `add`: their Start waits until the `set` lines after it are applied.
+        internal static readonly HashSet<MonoBehaviour> held = new HashSet<MonoBehaviour>();
         internal static List<MonoBehaviour> deferred;
         internal static bool building => deferred != null;
         internal static int activeScene, lastHandle;
@@ -324,7 +326,7 @@ namespace UnityEngine.StandIn
             SceneManager.LoadPending();
             var snap = behaviours.ToArray();
             foreach (var mb in snap)
-                if (!mb.destroyed && mb.awoken && !mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+                if (!mb.destroyed && mb.awoken && !mb.started && mb.isActiveAndEnabled && !held.Contains(mb)) { mb.started = true; Call(mb, "Start"); }
             foreach (var mb in snap)
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             foreach (var co in coroutines.ToArray())
@@ -342,7 +344,7 @@ namespace UnityEngine.StandIn
         internal static void Reset()
         {
             foreach (var r in roots.ToArray()) DestroyNow(r);
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); animators.Clear();
+            roots.Clear(); behaviours.Clear(); coroutines.Clear(); pendingDestroy.Clear(); animators.Clear(); held.Clear();
             deferred = null;
             activeScene = 0; activeSceneName = "";
             SceneManager.pending.Clear();
