@@ -404,7 +404,7 @@ public class MainScreenTests
     }
 
     [Fact]
-    public void TheGuideShowsTheLevelUpStepAgainWhenTheLevelUpLacksCoins()
+    public void TheGuideShowsTheLevelUpStepAgainWhenTheLevelUpLacksCoinsAndItsRedPacketOpensAfterTheVideoCoolDown()
     {
         Play.Login("h6-guide3");
         Play.Wait(1.2f);
@@ -413,6 +413,7 @@ public class MainScreenTests
         Sell();
         Play.Do("click " + G);
         Assert.Equal(3, Guide.curIndex);
+        int tapped = TimeManager.GetNowTimeInt();
         Play.Do("click main/addLevelBtn"); // 50 coins: NotEnoughCoinsWin instead of a red packet
         Opens("NetEnoughCoins(Clone)");
         Play.Wait(6);
@@ -422,20 +423,14 @@ public class MainScreenTests
         Assert.True(On(Tip + "GuideHollow(Clone)/hollow")); // over the level-up button again
         Assert.Equal(3, Guide.curIndex);
         Assert.True(Guide.isInGuide);
-    }
 
-    [Fact]
-    public void TheTutorialsRedPacketOpensOnceTheVideoCoolDownIsOver()
-    {
-        Play.Login("h12-guide");
-        Play.Wait(1.2f);
-        const string G = Tip + "GuideHollow(Clone)/bg";
-        Play.Do("click " + G);
-        Sell();
-        Play.Do("click " + G);
-        Play.Do("click main/addLevelBtn"); // 50 coins: take the video's 80
+        // Again, taking the video's 80 coins; the red packet's get button is tapped within its cool-down.
+        Debounce(tapped);
+        Play.Do("click main/addLevelBtn");
         Opens("NetEnoughCoins(Clone)");
         Play.Do("click " + Tip + "NetEnoughCoins(Clone)/bg/bg/getBtn");
+        Opens("GetMoneyTab(Clone)");
+        Play.Do("click " + Tip + "GetMoneyTab(Clone)/BG/okBtn");
         Assert.True(Play.Until(() => Coins() == "130/150"));
         Sell();
         Assert.True(Play.Until(() => On(Tip + "GuideHollow(Clone)/hollow") && Coins() == "180/150"));
@@ -444,7 +439,7 @@ public class MainScreenTests
         Play.Wait(0.1f);
         Play.Do("click " + G, "click " + G);
         Assert.Equal(6, Guide.curIndex);
-        Play.Do("click " + Tip + "GetRedPack(Clone)/bg/bg/getBtn"); // within the cool-down
+        Play.Do("click " + Tip + "GetRedPack(Clone)/bg/bg/getBtn");
         Assert.Contains("视频冷却中", Play.Tree(Tip));
         Assert.True(On(Tip + "GuideHollow(Clone)/hollow"));
         var ui = UIbtnManager.instance;
