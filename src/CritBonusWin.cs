@@ -23,12 +23,12 @@ public class CritBonusWin : GTWindow
         coins = transform.Find("bg/bg/bg/coinsNum").GetComponent<Text>();
 
         float oriNum = (GameManager.GetInstance().curSellData.income >= 10000 * addition) ?
-                       (GameManager.GetInstance().curSellData.income / 10000f * addition) :
+                       (GameManager.GetInstance().curSellData.income / 10000f / addition) :
                        ((float) GameManager.GetInstance().curSellData.income / addition);
-        float realNum = ((oriNum * addition) >= 10000) ? (oriNum * addition) / 10000 : (oriNum * addition);
+        float realNum = (GameManager.GetInstance().curSellData.income >= 10000) ? GameManager.GetInstance().curSellData.income / 10000f : GameManager.GetInstance().curSellData.income;
 
         coins.text = oriNum.ToString().Contains(".") ? oriNum.ToString("#0.00") : oriNum.ToString();
-        coins.transform.Find("unit").gameObject.SetActive(oriNum >= 10000);
+        coins.transform.Find("unit").gameObject.SetActive(GameManager.GetInstance().curSellData.income >= 10000 * addition);
         Vector3 oriPos = coins.transform.localPosition;
         Color oricolor = coins.GetComponent<Text>().color;
 
@@ -39,7 +39,7 @@ public class CritBonusWin : GTWindow
                                           coins.transform.localPosition = oriPos;
                                           coins.color = oricolor;
                                           coins.text = realNum.ToString().Contains(".") ? realNum.ToString("#0.00") : realNum.ToString();
-                                          coins.transform.Find("unit").gameObject.SetActive(realNum >= 10000);
+                                          coins.transform.Find("unit").gameObject.SetActive(GameManager.GetInstance().curSellData.income >= 10000);
                                       });
 
         okBtn = transform.Find("bg/bg/okBtn").GetComponent<Button>();

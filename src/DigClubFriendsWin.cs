@@ -143,6 +143,7 @@ public class DigClubFriendsWin : GTWindow
             if (type == 1) curDirectImages[id] = sprite;
             if (type == 2) curDiffImages[id] = sprite;
         }
+        www.Dispose();
     }
 
     private IEnumerator GetDirectFriendsImages()
@@ -161,6 +162,7 @@ public class DigClubFriendsWin : GTWindow
                     var tex = www.texture;
                     var sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
                 }
+                www.Dispose();
             }
         }
 
@@ -186,6 +188,7 @@ public class DigClubFriendsWin : GTWindow
                     var tex = www.texture;
                     var sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
                 }
+                www.Dispose();
             }
         }
 

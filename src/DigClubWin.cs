@@ -119,9 +119,9 @@ public class DigClubWin : GTWindow
 		}
 
 		curGenerationUnits.text = GameManager.GetInstance ().curGroupWinData.Amount + ".";
-		curGenerationDes.text = string.Format("第{0}阶段X{1}.0倍加速",  GameManager.GetInstance ().curGroupWinData.profit_stage, GameManager.GetInstance ().curGroupWinData.AdditionRatio / 100f);
+		curGenerationDes.text = string.Format("第{0}阶段X{1:0.0#}倍加速",  GameManager.GetInstance ().curGroupWinData.profit_stage, GameManager.GetInstance ().curGroupWinData.AdditionRatio / 100f);
 
-		float progressNum = systemTotalIncome / (float)GameManager.GetInstance ().curGroupWinData.Amount;
+		float progressNum = GameManager.GetInstance ().curGroupWinData.Amount > 0 ? systemTotalIncome / (float)GameManager.GetInstance ().curGroupWinData.Amount : 0f;
 		curProgress.fillAmount = progressNum;
 		curProgressDes.text = string.Format("已解锁{0:0.###}%,解锁后 <color=#f9665f>{1}</color> 元现金将自动存入钱包", progressNum * 100,GameManager.GetInstance ().curGroupWinData.Amount.ToString());
 
@@ -169,6 +169,7 @@ public class DigClubWin : GTWindow
 			Sprite spritetemp = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0, 0));
 			head.sprite = spritetemp;
 		}
+		www.Dispose();
 	}
 
 	public void InitData()

@@ -30,6 +30,9 @@ public class DvdMineWin : GTWindow
 
 	private Button detailsBtn1;
 
+	// The head pictures' textures and sprites made by GetImage, destroyed with the window.
+	private List<Object> heads = new List<Object> ();
+
 	public override void OnInit (object param)
 	{
 		data = (RedPackeMineData)param;
@@ -127,6 +130,17 @@ public class DvdMineWin : GTWindow
 			Texture2D texture = www.texture;
 			Sprite spritetemp = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0, 0));
 			head.sprite = spritetemp;
+			heads.Add (texture);
+			heads.Add (spritetemp);
+		}
+		www.Dispose();
+	}
+
+	void OnDestroy()
+	{
+		foreach (Object head in heads)
+		{
+			Destroy (head);
 		}
 	}
 

@@ -343,6 +343,7 @@ public class ElevatorManager : MonoBehaviour
             return;
         }
         isPlaying = true;
+        boxTweener?.Kill(); // the last trip's finished tween
         boxTweener = boxTra.DOLocalMoveY(destinationPos.y, boxSpeed).SetSpeedBased().SetDelay(0.1f).SetEase(Ease.Linear).OnComplete(() =>
         {
             RoomManager.GetInstance().startChecking = false;
@@ -354,6 +355,7 @@ public class ElevatorManager : MonoBehaviour
 
     private void BoxMoveBack()
     {
+        boxTweener?.Kill();
         boxTweener = boxTra.DOLocalMoveY(originPos.y, boxSpeed).SetSpeedBased(true).SetDelay(0.3f).SetEase(Ease.Linear).OnComplete(() =>
         {
             isPlaying = false;

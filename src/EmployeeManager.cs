@@ -41,6 +41,13 @@ public class EmployeeManager : MonoBehaviour
     #region - Unity回调 -
     void Start()
     {
+        // A later load of the scene that holds this object brings a copy: the kept one, with the
+        // records in play, stays.
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         _instance = this;
 
         ReadLocalEmployeeData();

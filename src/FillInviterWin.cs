@@ -187,6 +187,7 @@ public class FillInviterWin : GTWindow
             Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0,0));
             _head.sprite = sprite;
         }
+        www.Dispose();
     }
 
 }

@@ -1,9 +1,9 @@
 /*
  * Loads scenes with SceneManager.LoadSceneAsync and reports on them through three events:
  * sceneLoadStart when a queued load begins, sceneProgress on every frame while it runs, and
- * loadSceneComlete while nothing is loading. Update takes one SceneInfo from loadQueue only when
+ * loadSceneComlete once when it has finished. Update takes one SceneInfo from loadQueue only when
  * curAsync is null, so queued loads run one at a time. EnterScene starts a load directly, and
- * curAsync does not track it.
+ * curAsync tracks it too.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -17,15 +17,16 @@ public class GTSceneManager : MonoBehaviour
     private string _currentScene;
     private string _nextGoScene;
     private AsyncOperation curAsync;
+    private bool loadFinished; // a tracked load has finished and loadSceneComlete has not yet been raised for it
     public static GTSceneManager Instance
     {
         get
         {
             // Returns the instance that Start stored; if it is asked for before any Start has run,
-            // it builds one with new and logs a message.
+            // it makes one on a new object and logs a message.
             if (_instance == null)
             {
-                _instance = new GTSceneManager();
+                _instance = new GameObject("GTSceneManager").AddComponent<GTSceneManager>();
                 Debug.Log("this in start is not give");
             }
             return _instance;
@@ -99,11 +100,17 @@ public class GTSceneManager : MonoBehaviour
     {
         SceneInfo info = new SceneInfo(name);
         _currentScene = name;
-        SceneManager.LoadSceneAsync(info.sceneName);
+        curAsync = SceneManager.LoadSceneAsync(info.sceneName);
     }
 
     void Start()
     {
+        // The scene that holds this object may be loaded again: the kept instance stays.
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         _instance = this;
         _currentScene = SceneManager.GetActiveScene().name;
         DontDestroyOnLoad(this);
@@ -117,22 +124,20 @@ public class GTSceneManager : MonoBehaviour
             {
                 SceneInfo info = loadQueue.Dequeue();
                 curAsync = SceneManager.LoadSceneAsync(info.sceneName);
-                // _currentScene is updated only when a start listener exists; otherwise it keeps
-                // its previous value, which is null after a tracked load finishes.
+                _currentScene = info.sceneName;
                 if (null != _sceneLoadStart)
                 {
                     _sceneLoadStart(info.sceneName);
-                    _currentScene = info.sceneName;
                 }
             }
         }
         else
         {
-            // Raised on every frame in which the queue is empty and no load is tracked, not only
-            // once after a load, and it passes _currentScene, which is null after a tracked load
-            // finishes.
-            if (curAsync == null && null != _loadSceneComlete)
+            // Raised once, on the first frame in which the queue is empty and no load is tracked
+            // after a load has finished, with the loaded scene's name.
+            if (curAsync == null && loadFinished && null != _loadSceneComlete)
             {
+                loadFinished = false;
                 _loadSceneComlete(_currentScene);
             }
         }
@@ -144,7 +149,7 @@ public class GTSceneManager : MonoBehaviour
             if (curAsync.allowSceneActivation == true && curAsync.isDone)
             {
                 curAsync = null;
-                _currentScene = null;
+                loadFinished = true;
             }
             else
             {

@@ -126,7 +126,7 @@ public class GTUIManager
     //关闭窗口，目前只有自己调用
     public void Close(GTWindow win, bool hasScaleEffects = false)
     {
-        GameObject obj = win.path != null && pathPrefabDic.ContainsKey(win.path) ? pathPrefabDic[win.path] : null;
+        GameObject obj = win.path != null ? win.gameObject : null; // its own object: windows of one path share pathPrefabDic's entry
         if (obj == null)
         {
             Debug.LogError("关闭的窗口没有缓存起来为NULL");
@@ -142,6 +142,10 @@ public class GTUIManager
                 if (windowInfosDic.ContainsKey(win.winId))
                 {
                     windowInfosDic.Remove(win.winId);
+                }
+                if (pathPrefabDic.ContainsKey(win.path))
+                {
+                    pathPrefabDic.Remove(win.path);
                 }
             });
         }

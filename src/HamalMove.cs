@@ -61,6 +61,7 @@ public class HamalMove : MonoBehaviour
     {
         isInPlaying = true;
         hac.PlayWorkAnim();
+        hamalTweener?.Kill(); // the last trip's finished tween
         hamalTweener = transform.DOLocalMoveX(targetX, speed).SetSpeedBased().SetEase(Ease.Linear).OnComplete(()=>
         {
             hac.PlayIdleAnim(false);
@@ -71,6 +72,7 @@ public class HamalMove : MonoBehaviour
     //返回
     public void StartBack()
     {
+        hamalTweener?.Kill();
         hamalTweener = transform.DOLocalMoveX(startX, speed).SetSpeedBased().SetEase(Ease.Linear).OnComplete(()=>
         {
             StartCoroutine(StartUnLoading());

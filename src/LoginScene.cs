@@ -179,6 +179,7 @@ public class LoginScene : MonoBehaviour {
         else
         {
             requesting = false;
+            startTime = false;
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
             GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, "登录失败!", null);
@@ -197,6 +198,7 @@ public class LoginScene : MonoBehaviour {
         else
         {
             requesting = false;
+            startTime = false;
 
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
@@ -215,6 +217,7 @@ public class LoginScene : MonoBehaviour {
         else
         {
             requesting = false;
+            startTime = false;
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
             Umeng.Analytics.Event("WechatGrantFail");
@@ -326,6 +329,7 @@ public class LoginScene : MonoBehaviour {
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
             requesting = false;
+            startTime = false;
         }
         else
         {
@@ -335,6 +339,7 @@ public class LoginScene : MonoBehaviour {
                 wechatBtn.gameObject.SetActive(true);
                 showTra.gameObject.SetActive(false);
                 requesting = false;
+                startTime = false;
             }
         }
     }
@@ -347,6 +352,7 @@ public class LoginScene : MonoBehaviour {
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
             requesting = false;
+            startTime = false;
         }
     }
 
@@ -364,6 +370,7 @@ public class LoginScene : MonoBehaviour {
             wechatBtn.gameObject.SetActive(true);
             showTra.gameObject.SetActive(false);
             requesting = false;
+            startTime = false;
         }
         else
         {
@@ -373,6 +380,7 @@ public class LoginScene : MonoBehaviour {
                 wechatBtn.gameObject.SetActive(true);
                 showTra.gameObject.SetActive(false);
                 requesting = false;
+                startTime = false;
             }
             else
             {

@@ -54,5 +54,6 @@ public class MyInviterWin : GTWindow
             Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             _head.sprite = sp;
         }
+        www.Dispose();
     }
 }

@@ -158,7 +158,7 @@ public class Room : MonoBehaviour {
     void ShowTab(object[] param)
     {
         int tmpNum = (int)param[0];
-        lvUpBtnTab.gameObject.SetActive (tmpNum > level * testData && level < limMaxLv);
+        lvUpBtnTab.gameObject.SetActive (tmpNum >= level * testData && level < limMaxLv);
     }
 
     //技能作用效果

@@ -145,6 +145,12 @@ public class SeverAPI : MonoBehaviour {
     public delegate void RequestDataCallback(RequestCallBackData callBackData);
     void Start()
     {
+        // A later load of the scene that holds this object brings a copy: the kept one stays.
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(this);
     }
@@ -446,6 +452,8 @@ public class SeverAPI : MonoBehaviour {
                 if (requestConfigCallBack != null)
                     requestConfigCallBack(true);
             }
+            else if (requestConfigCallBack != null)
+                requestConfigCallBack(false);
         }
     }
     #endregion
@@ -495,7 +503,7 @@ public class SeverAPI : MonoBehaviour {
             else
             {
                 Dictionary<string, object> dataData = dataJson["data"] as Dictionary<string, object>;
-                if (!string.IsNullOrEmpty(JsonConvert.SerializeObject(dataData)))
+                if (dataData != null)
                 {
                     GameManager.GetInstance().ConsverGameConfigData(JsonConvert.SerializeObject(dataData));
                     data.result = true;
@@ -1012,6 +1020,7 @@ public class SeverAPI : MonoBehaviour {
         if (string.IsNullOrEmpty(token))
         {
             Debug.Log("TokenId IS NULL!!");
+            refeshing = false;
             yield break;
         }
         WWWForm form = new WWWForm();
@@ -1023,6 +1032,7 @@ public class SeverAPI : MonoBehaviour {
         if (www.error != null)
         {
             Debug.LogError("dev_____www.error"+ www.error);
+            refeshing = false;
             if (refesh != null)
                 refesh(false);
         }
@@ -1035,6 +1045,7 @@ public class SeverAPI : MonoBehaviour {
             Debug.LogError("status:" + status + "____dev");
             if (status.ToLower() == "false")
             {
+                refeshing = false;
                 if (refesh != null)
                     refesh(false);
                 yield break;
@@ -1044,6 +1055,7 @@ public class SeverAPI : MonoBehaviour {
             if (dataData == null)
             {
                 Debug.LogError("解析json错误！");
+                refeshing = false;
                 yield break;
             }
             _token = dataData["access_token"].ToString();
@@ -2058,9 +2070,22 @@ public class SeverAPI : MonoBehaviour {
             string json = www.downloadHandler.text;
             Dictionary<string, object> dataJson = deserializeToDictionary(json);
             Dictionary<string, object> dataData = dataJson["data"] as Dictionary<string, object>;
-            GameManager.GetInstance().userData.AutomaticSale = int.Parse(dataData["AutomaticSale"].ToString());
-            GameManager.GetInstance().userData.autoSellCode = dataData["code"].ToString();
-            data.result = true;
+            if (dataJson["status"].ToString().ToLower() == "false")
+            {
+                data.result = false;
+                data.msg = dataJson["msg"].ToString();
+            }
+            else if (dataData == null)
+            {
+                data.result = false;
+                data.msg = "服务器DATA数据格式错误！";
+            }
+            else
+            {
+                GameManager.GetInstance().userData.AutomaticSale = int.Parse(dataData["AutomaticSale"].ToString());
+                GameManager.GetInstance().userData.autoSellCode = dataData["code"].ToString();
+                data.result = true;
+            }
 
             if (requestDataCallback != null)
                 requestDataCallback(data);

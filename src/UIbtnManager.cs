@@ -558,7 +558,7 @@ public class UIbtnManager : MonoBehaviour
                 txt.text = UITools.ConversionDisplayTime(times);
                 if(curState == AutoSellBtnState.HasPress && hasFree)
                 {
-                    SaveLeftTimes(times - 1);
+                    SaveLeftTimes(times);
                 }
             }
         }

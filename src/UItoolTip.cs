@@ -22,6 +22,12 @@ public class UItoolTip : MonoBehaviour
 
     void Awake()
     {
+        // The scene that holds this root may be loaded again: the kept root stays, the new one goes.
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(this);
     }

@@ -453,14 +453,14 @@ public class WithDrawRedPackWin : GTWindow
     }
 
     /// <summary>
-    /// Public lock for the withdraw flow. It is set on entry, cleared on each rejection, and
+    /// Public lock for the withdraw flow. It is set on entry once an amount is selected, cleared on each rejection, and
     /// cleared at the end of WithDarwCallBack.
     /// </summary>
     public bool pressDownOnClickWithDraw;
     private void OnClickWithDraw()
     {
         AudioManager.GetInstance().PlaySound("ClickBtn");
-        if (pressDownOnClickWithDraw) { return; }
+        if (pressDownOnClickWithDraw || curSelectBtn == null) { return; }
         pressDownOnClickWithDraw = true;
         // Fast options do not withdraw here. They refetch user info, and CheckUserInfoCallBack
         // decides using the server's current sold-out state.

@@ -44,6 +44,7 @@ public class WorkerMove : MonoBehaviour
         }
         float walkTime = wac.GetClipLenth("walk");
         
+        workerTweener?.Kill(); // the last trip's finished tween
         workerTweener = transform.DOLocalMoveX(target, speed, false).SetSpeedBased();
         workerTweener.SetEase(Ease.Linear).OnComplete(() =>
         {
@@ -53,6 +54,7 @@ public class WorkerMove : MonoBehaviour
     public void StartBack()
     {
          
+        workerTweener?.Kill();
         workerTweener =transform.DOLocalMoveX(startX,speed,false).SetSpeedBased();
         workerTweener.SetEase(Ease.Linear).OnComplete(() =>
         {

@@ -230,6 +230,7 @@ public class personCenterWin : GTWindow
             Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             head.sprite = sp;
         }
+        www.Dispose();
     }
     private void UpdateWallet(string money)
     {

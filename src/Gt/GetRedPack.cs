@@ -75,6 +75,7 @@ namespace Gt
             else
             {
                 GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, data.msg);
+                pressDown = false;
             }
         }
 

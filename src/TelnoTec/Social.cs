@@ -11,7 +11,15 @@ namespace TelnoTec
 
 		public static string WXAppID = "YOUR_WECHAT_APP_ID";
 
+		private static Social instance;
+
 		private void Awake(){
+			// A later load of the scene that holds this object brings a copy: the kept one stays.
+			if (instance != null && instance != this) {
+				Destroy (this.gameObject);
+				return;
+			}
+			instance = this;
 			DontDestroyOnLoad (this.gameObject);
 			AppFlyerInit ();
 		}
@@ -20,17 +28,17 @@ namespace TelnoTec
 		public static int copyToClipboard(string text)
 		{
 			int result = 0;
-			AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer);
-			AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct);
-			result = currentActivity.Call<int>("copyToClipboard", new object[] { text });
+			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
+			using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
+				result = currentActivity.Call<int>("copyToClipboard", new object[] { text });
 			return result;
 		}
 
 		public static void OpenUrl(string url){
 			#if UNITY_ANDROID
-			AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer);
-			AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct);
-			currentActivity.Call("OpenUrl",url);
+			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
+			using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
+				currentActivity.Call("OpenUrl",url);
 
 			#endif
 		}
@@ -78,9 +86,9 @@ namespace TelnoTec
 			try {
 				authDelegate = callback;
 				UnityEngine.Debug.Log("Authorize android");
-				AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer);
-				AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct);
-				currentActivity.Call("weiLogin");
+				using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
+				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
+					currentActivity.Call("weiLogin");
 			} 
 			catch (AndroidJavaException e) {
 				Debug.LogError (e.Message);
@@ -135,9 +143,9 @@ namespace TelnoTec
 			try {
 				shareDelegate = callback;
 				UnityEngine.Debug.Log("DirectShare android");
-				AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer);
-				AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct);
-				currentActivity.Call("wechatShare",new object[]{text,imagePath,title,targeturl});
+				using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
+				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
+					currentActivity.Call("wechatShare",new object[]{text,imagePath,title,targeturl});
 			}
 			catch (AndroidJavaException e) {
 				Debug.LogError (e.Message);
@@ -184,7 +192,7 @@ namespace TelnoTec
 		public static void Call (string methodName, params object[] param) {	
 			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer)) {
 				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct)) {
-					if (param != null && param.Length > 0) {
+						if (param != null && param.Length > 0) {
 						currentActivity.Call (methodName, param);
 					} else {
 						currentActivity.Call (methodName);
@@ -196,7 +204,7 @@ namespace TelnoTec
 		public static T Call<T>(string methodName, params object[] param){	
 			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer)) {
 				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct)) {
-					if (param != null && param.Length > 0) {
+						if (param != null && param.Length > 0) {
 						return currentActivity.Call <T>(methodName, param);
 					} else {
 						return currentActivity.Call <T>(methodName);

@@ -11,10 +11,19 @@ namespace TelnoTec
 {
     public class UmengGame : MonoBehaviour
     {
+        private static UmengGame instance;
+
         void Awake()
         {
             // Keeping the object across scene loads means the SDK is started only by the first
-            // scene that contains this component.
+            // scene that contains this component; the copy a later load of that scene brings is
+            // removed at once, before its Start.
+            if (instance != null && instance != this)
+            {
+                DestroyImmediate(gameObject);
+                return;
+            }
+            instance = this;
             DontDestroyOnLoad(gameObject);
         }
 

@@ -91,6 +91,15 @@ public class LoginTests
         AssertInOrder("请求刷新", "refesh=True", "[event] loginSuccess");
         Assert.DoesNotContain("weiLogin", Play.Output);
         Assert.DoesNotContain("AgreementWin", Play.Output);
+
+        // Near the token's end its refresh is refused (the refresh token expired): later requests still go.
+        SeverAPI.Instance.refesh_token = "expired";
+        typeof(SeverAPI).GetField("refesh_time", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(SeverAPI.Instance, 600);
+        Assert.True(Play.Saw("status:False"));
+        RequestCallBackData info = null;
+        SeverAPI.Instance.RequestUserInfo(d => info = d);
+        Assert.True(Play.Until(() => info != null));
+        Assert.True(info.result);
     }
 
     [Fact]
@@ -129,10 +138,51 @@ public class LoginTests
         Play.Do(Agree, "click login/bg/wxbtn");
         Assert.True(Play.Saw("[native] weiLogin"));
         Play.Do("send Social LoginCallback"); // the grant failed: no code
+        Play.Wait(11); // past the login's 10 s: no "server busy" for a login that already failed
+        Assert.DoesNotContain("服务器繁忙", Play.Tree("UI/tooltip"));
         Play.Do("click login/bg/wxbtn");
         Assert.True(Play.Until(() => Play.Output.Split("[native] weiLogin").Length == 3));
+
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port); // the login request fails
+        l.Stop();
+        try
+        {
+            Play.Do("send Social LoginCallback h12-retry");
+            Assert.True(Play.Until(() => Play.Tree("UI/tooltip").Contains("登录失败!")));
+        }
+        finally { Environment.SetEnvironmentVariable("GAME_SERVER", server); }
+        Play.Wait(11);
+        Assert.DoesNotContain("服务器繁忙", Play.Tree("UI/tooltip"));
+        Play.Do("click login/bg/wxbtn");
+        Assert.True(Play.Until(() => Play.Output.Split("[native] weiLogin").Length == 4));
         Play.Do("send Social LoginCallback h12-retry");
         Assert.True(Shown("Lv.1"));
+    }
+
+    // Loading the login scene again (as logging out does) keeps one of each object kept across
+    // scenes, starts the SDKs once and reports the load once; a scene manager asked for before
+    // any Start still loads and reports.
+    [Fact]
+    public void ReloadingTheLoginSceneKeepsOneOfEachKeptObjectAndReportsTheLoadOnce()
+    {
+        Play.Start();
+        typeof(GTSceneManager).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        var loaded = new List<string>();
+        GTSceneManager.Instance.loadSceneComlete += loaded.Add;
+        Play.Wait(0.2f);
+        Assert.Empty(loaded);
+        GTSceneManager.Instance.EnterScene("loginScene");
+        Play.Wait(0.5f);
+        Assert.Equal(new[] { "loginScene" }, loaded);
+        var roots = Play.Tree().Split('\n');
+        foreach (var kept in new[] { "UI", "SeverAPI", "Social", "UmengGame", "EmployeeManager" })
+            Assert.Single(roots, l => l.StartsWith(kept + " ["));
+        Assert.Single(Play.Output.Split('\n'), l => l.Contains("start init UMeng"));
+        Assert.Single(Play.Output.Split('\n'), l => l.Contains("appsflyer init"));
+        Assert.Contains("AgreementWin(Clone)", Play.Tree("UI/tooltip"));
     }
 
     // Issue 3: a reply's text fills its record and flag; "null" leaves the record and lowers the flag.
@@ -175,6 +225,14 @@ public class LoginTests
         Assert.True(Play.Until(() => info != null));
         Assert.False(info.result);
         Assert.Equal("token错误！", info.msg);
+        bool? adverts = null;
+        RequestCallBackData autoSell = null;
+        SeverAPI.Instance.RequestChannelAdvert("channel_1", ok => adverts = ok);
+        SeverAPI.Instance.RequestAutoSellTimes(d => autoSell = d);
+        Assert.True(Play.Until(() => adverts != null && autoSell != null));
+        Assert.False(adverts);
+        Assert.False(autoSell.result);
+        Assert.Equal("token", autoSell.msg);
 
         SeverAPI.Instance.token = token;
         SeverAPI.Instance.RequestWithDraw(2000, "Payment", d => draw = d);

@@ -93,6 +93,17 @@ public class MainScreenTests
         Play.Do("click " + Tip + "CritBonus(Clone)/bg/bg/okBtn");
         Play.Wait(1.1f);
         Assert.Equal(50 + income + "/150", Coins());
+
+        // A crit of 30000 at x2: the base 15000 shows as 1.5 ten-thousands, the total as 3, each with its unit.
+        Game.curSellData = new SellReturnData { gold = Game.curSellData.gold, ratio = 2, income = 30000 };
+        GTUIManager.Instance.OpenWindow(typeof(CritBonusWin), "Prefabs/UI/CritBonus", false, null, null);
+        Opens("CritBonus(Clone)");
+        const string Num = Tip + "CritBonus(Clone)/bg/bg/bg/coinsNum";
+        Assert.Equal("1.50", Text(Num));
+        Assert.True(On(Num + "/unit"));
+        Play.Wait(1.1f);
+        Assert.Equal("3", Text(Num));
+        Assert.True(On(Num + "/unit"));
         Assert.DoesNotContain("[exception]", Play.Output);
     }
 
@@ -158,6 +169,19 @@ public class MainScreenTests
         Assert.Contains("视频冷却中, 剩余时间", Play.Tree(Tip + "DialogAutoClose(Clone)"));
         Assert.Equal(1, Count("[ad] reward video watched"));
         Assert.True(On(Tip + "GetRedPack(Clone)"));
+
+        // Past the cool-down, a packet the server no longer knows is refused; the next tap asks again.
+        Play.Wait(1.2f);
+        UIbtnManager.instance.curRequestExpressRewardAdTimes = 0;
+        GTUIManager.Instance.GetWindow<Gt.GetRedPack>().Close();
+        GTUIManager.Instance.OpenWindow(typeof(Gt.GetRedPack), "Prefabs/GetRedPack", false, null, "no-such-packet");
+        Opens("GetRedPack(Clone)");
+        for (int i = 0; i < 2; i++)
+        {
+            Play.Do("click " + Tip + "GetRedPack(Clone)/bg/bg/getBtn");
+            Assert.True(Play.Until(() => Play.Tree(Tip).Contains("红包码无效")), "tap " + i);
+            Play.Wait(1.2f);
+        }
     }
 
     [Fact]
@@ -302,6 +326,8 @@ public class MainScreenTests
         Assert.Equal("2", Text("main/autoSellBtn/times/num")); // free uses left
         Assert.True(On("main/autoSellAnim"));
         Assert.True(Play.Until(() => Coins() == "50/150")); // the full warehouse sold at once
+        Play.Wait(3);
+        Assert.Equal(Text("main/autoSellBtn/show"), UITools.ConversionDisplayTime(UIbtnManager.instance.localData.leftTimes)); // saved for a restart
         Play.Until(() => false, 1); // the server takes a sale a second
         Play.Wait(4.5f);
         Assert.True(Play.Until(() => Coins() == "100/150")); // and again once it filled

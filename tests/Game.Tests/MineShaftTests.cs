@@ -16,6 +16,8 @@ public class MineShaftTests
     static int Level => RoomManager.GetInstance().roomDataDic[0].level;
     static string Pile(int room) => Text("bg/" + room + "/bg/coin/num");
     static float Y(string path) => GameObject.Find(path).transform.localPosition.y;
+    // The tweens the tween engine holds (a finished one that is not auto-killed stays until killed).
+    static int Tweens() => ((System.Collections.IList)typeof(DG.Tweening.DOTween).GetField("live", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Count;
 
     // A dialog that says text opened (auto-close dialogs close after 1 s).
     static void Says(string text)
@@ -176,6 +178,9 @@ public class MineShaftTests
         Assert.Equal(10, Coins);
         Play.Do("click " + Win + "head/exit");
         Play.Wait(0.3f);
+        Assert.False(On("bg/0/bg/upbtn/tab"));
+        CoinsControl.GetInstance().AddTotalMoney(50); // exactly level 2's 60: the upgrade hint shows
+        Assert.True(On("bg/0/bg/upbtn/tab"));
         Assert.False(On("elevator/lvUpBtn"));
         Assert.False(On("main/rightHouse/upbtn"));
 
@@ -298,6 +303,9 @@ public class MineShaftTests
         Play.Wait(40);
         Assert.True(Coins > coins); // lift and porter carry by themselves
         Assert.Equal("可加速", Text(LiftEm + "/t1"));
+        int tweens = Tweens();
+        Play.Wait(60); // a few more trips of each: their finished tweens do not pile up
+        Assert.InRange(Tweens(), 0, tweens + 3);
     }
 
     [Fact]
@@ -317,6 +325,8 @@ public class MineShaftTests
         var records = EmployeeManager.Instance.employeeDataList;
         records.Find(e => e.et == EmployeeType.E2).StateStartTime -= 10;
         records.Find(e => e.et == EmployeeType.E1).StateStartTime -= 40;
+        var room = records.Find(e => e.et == EmployeeType.roomEmloyee); // its skill used 70 s ago: cooled down
+        (room.es, room.StatePersistentTime, room.StateCDTimes, room.StateStartTime) = (EmployeeState.Idle, 30, 30, TimeManager.GetNowTimeInt() - 70);
         int coins = Coins, level = Level;
         Play.Do("click Exit");
         Assert.Contains("[quit]", Play.Output);
@@ -342,6 +352,8 @@ public class MineShaftTests
         Assert.Equal(EmployeeState.Idle, porter.es);
         Assert.InRange(porter.StateCDTimes, 18, 20); // 30 s cooldown from 30 s after the use
         Assert.StartsWith("冷却中", Text(PorterEm + "/t1"));
+        Assert.Equal(EmployeeState.ReadWork, records.Find(e => e.et == EmployeeType.roomEmloyee).es);
+        Assert.DoesNotContain("存时间出了问题", Play.Output);
         Play.Wait(3);
         Assert.True(GameObject.Find("bg/0/bg/worker").transform.localPosition.x > 0); // room 0 digs by itself
         Play.Wait(40);

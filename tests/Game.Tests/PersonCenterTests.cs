@@ -140,6 +140,18 @@ public class PersonCenterTests : IDisposable
         Assert.Contains("Toggle [Toggle isOn=false]", Play.Tree(PC));
         Assert.False(UItoolTip.Instance.audioSource.enabled);
 
+        // The dividend window lists the new mine with my head picture, which goes with the window.
+        Play.Do("click main/yestodayBtn");
+        Shows("DividendMineWin(Clone)");
+        const string Head = "UI/tooltip/DividendMineWin(Clone)/bg/bottomDes/Scroll View/Viewport/Content/0/head";
+        Assert.True(Play.Until(() => GameObject.Find(Head) != null));
+        var head = GameObject.Find(Head).GetComponent<UnityEngine.UI.Image>();
+        Assert.True(Play.Until(() => head.sprite != null && head.sprite.name == p.Head));
+        var picture = head.sprite;
+        Play.Do("click UI/tooltip/DividendMineWin(Clone)/bg/TopBG/close");
+        Play.Wait(0.1f);
+        Assert.True(picture == null && picture.texture == null);
+
         Play.Start(keepSaves: true);
         Assert.True(Play.Until(() => GameObject.Find("main/addLevelBtn/lv") != null && Play.Tree("main").Contains("Lv.")));
         Assert.False(UIbtnManager.instance.localData.audioOnOff);
@@ -219,7 +231,8 @@ public class PersonCenterTests : IDisposable
         var p = Me();
         p.Amount = 130; // 0.3 + 1 yuan
         OpenPersonCenter(p);
-        OpenWallet();
+        Play.Do("click " + PC + "/BG/MenuBG/wallet", "click " + W + "/bg/Bottom/withDrawBtn"); // before the sign-in info has come
+        Assert.True(Play.Until(() => Ui().Contains("sprite=Icon/sign/green")));
         Assert.Contains("今日未签到", Ui());
         Play.Do("click " + W + "/bg/Bottom/withDrawBtn");
         Says("请先完成当日签到!");
@@ -340,6 +353,12 @@ public class PersonCenterTests : IDisposable
         Assert.Contains("已解锁0.02%", club); // 0.002 of the stage's 10 yuan
         Assert.Contains("第1阶段X2.0倍加速", club); // one friend of mine
         Assert.Equal(0.0002f, GameObject.Find(Club + "/bg/midDes/progress/value").GetComponent<UnityEngine.UI.Image>().fillAmount, 6);
+        var stage = GameManager.GetInstance().curGroupWinData; // as a server with a 1.5 ratio and a stage of no amount answers
+        (stage.AdditionRatio, stage.Amount) = (150, 0);
+        typeof(DigClubWin).GetMethod("UpdateUI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(GTUIManager.Instance.GetWindow<DigClubWin>(), null);
+        Assert.Contains("第1阶段X1.5倍加速", Play.Tree(Club));
+        Assert.Contains("已解锁0%", Play.Tree(Club));
+        Assert.Equal(0f, GameObject.Find(Club + "/bg/midDes/progress/value").GetComponent<UnityEngine.UI.Image>().fillAmount);
         Assert.DoesNotContain("invator", Play.Tree(Club + "/bg/bottomDes")); // no inviter of mine
         Play.Do("click " + Club + "/bg/topDes/tab/btn");
         Assert.Contains("name [Text \"" + b.Nick + "\"]", Play.Tree(Friends));

@@ -85,12 +85,12 @@ namespace DG.Tweening
             if (onComplete != null) onComplete();
         }
 
-        /// <summary>Moves the tween on by dt seconds; returns false once it is finished or killed.</summary>
+        /// <summary>Moves the tween on by dt seconds; returns false once it is killed (auto-killed when finished).</summary>
         internal bool Tick(float dt)
         {
             if (killed) return false;
             if (target == null) { killed = true; return false; }
-            if (complete) return false;
+            if (complete) return true; // a finished tween that is not auto-killed stays until killed, as in DOTween
             if (!playing) return true;
             if (delay > 0f)
             {
@@ -108,7 +108,7 @@ namespace DG.Tweening
                 {
                     Apply(forward ? 1f : 0f);
                     Finish();
-                    return false;
+                    return !killed;
                 }
                 elapsed -= duration;
                 if (duration <= 0f) { elapsed = 0f; break; }
