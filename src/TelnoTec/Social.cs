@@ -192,7 +192,7 @@ namespace TelnoTec
 		public static void Call (string methodName, params object[] param) {	
 			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer)) {
 				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct)) {
-						if (param != null && param.Length > 0) {
+					if (param != null && param.Length > 0) {
 						currentActivity.Call (methodName, param);
 					} else {
 						currentActivity.Call (methodName);
@@ -204,7 +204,7 @@ namespace TelnoTec
 		public static T Call<T>(string methodName, params object[] param){	
 			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer)) {
 				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct)) {
-						if (param != null && param.Length > 0) {
+					if (param != null && param.Length > 0) {
 						return currentActivity.Call <T>(methodName, param);
 					} else {
 						return currentActivity.Call <T>(methodName);

@@ -14,6 +14,16 @@ public class LoginTests
 
     static bool Shown(string text) => Play.Until(() => Play.Tree("main").Contains(text));
 
+    // A loopback address where nothing listens.
+    static string ClosedPort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        string closed = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return closed;
+    }
+
     static void AssertInOrder(params string[] lines)
     {
         int at = 0;
@@ -112,13 +122,9 @@ public class LoginTests
         Assert.DoesNotContain("weiLogin", Play.Output);
 
         string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        string closed = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
         try
         {
-            Environment.SetEnvironmentVariable("GAME_SERVER", closed);
+            Environment.SetEnvironmentVariable("GAME_SERVER", ClosedPort());
             Play.Do(Agree, "click login/bg/wxbtn");
             Assert.True(Play.Saw("Error:Cannot connect"));
             Play.Wait(0.1f);
@@ -144,10 +150,7 @@ public class LoginTests
         Assert.True(Play.Until(() => Play.Output.Split("[native] weiLogin").Length == 3));
 
         string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port); // the login request fails
-        l.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER", ClosedPort()); // the login request fails
         try
         {
             Play.Do("send Social LoginCallback h12-retry");
