@@ -21,12 +21,22 @@ public class MainScreenTests
     // Lets the wall-clock time of the game's 2-second debounce pass since a tap at `since`.
     static void Debounce(int since) => Play.Until(() => TimeManager.GetNowTimeInt() - since >= 2, 3);
 
+    // Lets the stand-in server's least gap between two sales pass since the player's last sale, measured
+    // as the server does: its clock against the time it took that sale's request in.
+    static void SaleGap()
+    {
+        StandInServer.Player me;
+        lock (Play.Server) me = Play.Server.Authorize("Bearer " + SeverAPI.Instance.token);
+        Play.Until(() => Play.Server.Clock().ToUnixTimeMilliseconds() - me.LastSaleMs >= Play.Server.T.Rules.SellMinGapMs, 3);
+    }
+
     static int lastSale;
     // Waits (game time) for the warehouse to fill, then sells as a player would.
     static void Sell()
     {
         for (int i = 0; i < 100 && !On("main/sellHouseTra/btn"); i++) Play.Wait(0.1f);
         Debounce(lastSale);
+        SaleGap();
         int sales = Count("[event] mineralSell {");
         lastSale = TimeManager.GetNowTimeInt();
         Play.Do("click main/sellHouseTra/btn");

@@ -3,6 +3,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using Microsoft.Extensions.DependencyInjection;
 using UnityEngine.StandIn;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -13,6 +14,8 @@ public static class Play
     static StringWriter output = new StringWriter();
     public static string Output => output.ToString();
     public static int Players;
+    /// <summary>The state of the harness's stand-in server.</summary>
+    public static StandInServer.World Server;
 
     public static void Start(bool keepSaves = false)
     {
@@ -22,7 +25,9 @@ public static class Play
             l.Start();
             url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            GameServerHost.Create(new[] { "--urls", url }).StartAsync().Wait();
+            var host = GameServerHost.Create(new[] { "--urls", url });
+            host.StartAsync().Wait();
+            Server = host.Services.GetRequiredService<StandInServer.World>();
             Environment.SetEnvironmentVariable("GAME_SERVER", url);
             Scenes.Register();
         }
