@@ -35,14 +35,14 @@ public class UIDragMove : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDr
         SetDraggedPosition(eventData);
     }
 
-    private float orginalPosX;
+    private float originalPosY;
     [SerializeField]
     public float maxPosY;
     // Use this for initialization
     void Start () {
         m_rt = transform.GetComponent<RectTransform>();
-        // Despite its name, this stores the starting world y, which becomes the lower clamp bound.
-        orginalPosX = m_rt.position.y;
+        // The starting world y, which becomes the lower clamp bound.
+        originalPosY = m_rt.position.y;
         Debug.LogError(m_rt.rect.height);
 
         Debug.LogError("zd:"+m_rt.sizeDelta.y);
@@ -57,7 +57,7 @@ public class UIDragMove : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDr
             Vector3 v= globalMousePos + m_offset;
              // World x is forced to 0 and y is clamped. For example, with start y 100 and maxPosY
              // 300, a pointer-plus-offset y of 350 gives 300.
-             m_rt.position = new Vector3(0,Mathf.Clamp(v.y,orginalPosX, maxPosY),v.z);
+             m_rt.position = new Vector3(0,Mathf.Clamp(v.y,originalPosY, maxPosY),v.z);
         }
     }
 
