@@ -36,7 +36,7 @@ public class pipeManager : MonoBehaviour
     GameObject curNpc;
     GameObject curNpc1;
     GameObject worker;
-    int temp;
+    int npcIndex;
     private void Awake()
     {
         instance = this;
@@ -47,8 +47,8 @@ public class pipeManager : MonoBehaviour
     }
     void InitMineral()
     {
-        Sprite minimal = ResourceManager.Instance.ResourceLoad<Sprite>("Prefabs/mineral/mineral_0");
-        mineral.GetComponent<Image>().sprite = minimal;
+        Sprite mineralSprite = ResourceManager.Instance.ResourceLoad<Sprite>("Prefabs/mineral/mineral_0");
+        mineral.GetComponent<Image>().sprite = mineralSprite;
         mineral.GetComponent<Image>().SetNativeSize();
         worker = Instantiate(ResourceManager.Instance.ResourceLoad<GameObject>("Prefabs/worker/worker_0"));
         worker.transform.SetParent(workerParent);
@@ -75,20 +75,20 @@ public class pipeManager : MonoBehaviour
     }
     void InitNpc()
     {
-        curNpc = Instantiate(ResourceManager.Instance.ResourceLoad<GameObject>("Prefabs/npc/npc_" + temp));
+        curNpc = Instantiate(ResourceManager.Instance.ResourceLoad<GameObject>("Prefabs/npc/npc_" + npcIndex));
         curNpc.transform.SetParent(pipeParent);
         curNpc.transform.localPosition = npcOriLocalPos1;
         curNpc.transform.localScale = Vector3.one;
         curNpc.AddComponent<npcMoveControl>();
         curNpc.transform.SetAsFirstSibling();
-        curNpc1 = Instantiate(ResourceManager.Instance.ResourceLoad<GameObject>("Prefabs/npc/npc1_" + temp));
+        curNpc1 = Instantiate(ResourceManager.Instance.ResourceLoad<GameObject>("Prefabs/npc/npc1_" + npcIndex));
         curNpc1.transform.SetParent(this.transform.parent);
         curNpc1.transform.localPosition = npc1OriLocalPos1;
         curNpc1.transform.localScale = Vector3.one;
         curNpc1.AddComponent<npc1MoveControl>();
         curNpc1.transform.SetAsLastSibling();
         this.transform.SetAsLastSibling();
-        temp++;
+        npcIndex++;
 
     }
     public void UpdataUI()
@@ -115,7 +115,7 @@ public class pipeManager : MonoBehaviour
         npcEndLocalPos1 = new Vector3(rightHouse.localPosition.x - rightHouseOffsetX, rightHouse.localPosition.y, 0);
         npcEndLocalPos2 = new Vector3(mineral.localPosition.x - mineralOffsetX, mineral.localPosition.y, 0);
         pipeParent = transform.Find("pipeParent");
-        workerParent = mineral.transform.Find("woker");
+        workerParent = mineral.Find("woker");
         pipeParentOriPos = pipeParent.localPosition;
         pipeParentEndPos = new Vector3(pipeParent.localPosition.x, pipeParent.localPosition.y - pipeHight, 0);
 
