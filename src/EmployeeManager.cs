@@ -79,7 +79,7 @@ public class EmployeeManager : MonoBehaviour
             for (int i = 0; i < tempStr.Length; i++)
             {
                 tempED = new EmployeeData();
-                tempED = (EmployeeData)Json.ToObject<EmployeeData>(tempStr[i]);
+                tempED = Json.ToObject<EmployeeData>(tempStr[i]);
                 // A record that fails to parse ends the load, keeping only the records read before
                 // it.
                 if (tempED == null)
