@@ -263,18 +263,18 @@ public class EmployeeManager : MonoBehaviour
                 case EmployeeState.ReadWork:
                     break;
                 case EmployeeState.Work:
-                    int tempTimes = TimeManager.GetNowTimeInt() - employeeDataList[i].StateStartTime;
-                    if (tempTimes < 0)
+                    int workElapsed = TimeManager.GetNowTimeInt() - employeeDataList[i].StateStartTime;
+                    if (workElapsed < 0)
                     {
                         Debug.LogError("存时间出了问题");
                     }
-                    if (tempTimes < 30)
+                    if (workElapsed < 30)
                     {
-                        employeeDataList[i].StatePersistentTime = 30 - tempTimes;
+                        employeeDataList[i].StatePersistentTime = 30 - workElapsed;
                     }
                     // Once active time and cooldown have both passed since the skill was used, the
                     // record is ready again with both counters back at 30.
-                    if (tempTimes >= 30 + employeeDataList[i].StateCDTimes)
+                    if (workElapsed >= 30 + employeeDataList[i].StateCDTimes)
                     {
                         employeeDataList[i].es = EmployeeState.ReadWork;
                         employeeDataList[i].StatePersistentTime = 30;
@@ -283,31 +283,31 @@ public class EmployeeManager : MonoBehaviour
                     // Example with saved counters 30 and 30 and 40 seconds passed: neither earlier
                     // test applies, so the record becomes Idle with StateCDTimes = 30 + 30 - 40 =
                     // 20 seconds of cooldown left.
-                    if (tempTimes >= 30 && tempTimes < 30 + employeeDataList[i].StateCDTimes)
+                    if (workElapsed >= 30 && workElapsed < 30 + employeeDataList[i].StateCDTimes)
                     {
                         employeeDataList[i].es = EmployeeState.Idle;
                         employeeDataList[i].StatePersistentTime = 30;
-                        employeeDataList[i].StateCDTimes = employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes - tempTimes;
+                        employeeDataList[i].StateCDTimes = employeeDataList[i].StatePersistentTime + employeeDataList[i].StateCDTimes - workElapsed;
                     }
                     break;
                 case EmployeeState.Idle:
                     // For a record saved in cooldown the elapsed time is also counted from the
                     // moment the skill was used, not from the start of the cooldown.
-                    int tempTimes1 = TimeManager.GetNowTimeInt() - employeeDataList[i].StateStartTime;
-                    if (tempTimes1 < 0)
+                    int idleElapsed = TimeManager.GetNowTimeInt() - employeeDataList[i].StateStartTime;
+                    if (idleElapsed < 0)
                     {
                         Debug.LogError("存时间出了问题");
                     }
-                    if (tempTimes1 >= employeeDataList[i].StatePersistentTime + 30)
+                    if (idleElapsed >= employeeDataList[i].StatePersistentTime + 30)
                     {
                         employeeDataList[i].es = EmployeeState.ReadWork;
                         employeeDataList[i].StatePersistentTime = 30;
                         employeeDataList[i].StateCDTimes = 30;
                     }
-                    else if (tempTimes1 >= employeeDataList[i].StatePersistentTime)
+                    else if (idleElapsed >= employeeDataList[i].StatePersistentTime)
                     {
                         employeeDataList[i].es = EmployeeState.Idle;
-                        employeeDataList[i].StateCDTimes = employeeDataList[i].StatePersistentTime + 30 - tempTimes1;
+                        employeeDataList[i].StateCDTimes = employeeDataList[i].StatePersistentTime + 30 - idleElapsed;
                     }
                     else
                     {
