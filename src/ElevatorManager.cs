@@ -26,7 +26,7 @@ public class ElevatorManager : MonoBehaviour
 
     private Tweener boxTweener;
 
-    private Tweener boxBackTweeener;
+    private Tweener boxBackTweener;
 
     private bool isPlaying; // 是否在动画状态
 
@@ -104,7 +104,7 @@ public class ElevatorManager : MonoBehaviour
            RoomManager.GetInstance().startChecking = false;
            BoxMoveBack();
        });
-        boxBackTweeener = boxTra.DOLocalMoveY(originPos.y, boxSpeed).SetSpeedBased().SetEase(Ease.Linear).SetAutoKill(false).Pause().OnComplete(() =>
+        boxBackTweener = boxTra.DOLocalMoveY(originPos.y, boxSpeed).SetSpeedBased().SetEase(Ease.Linear).SetAutoKill(false).Pause().OnComplete(() =>
         {
             isPlaying = false;
             warehouseMoney += currentMoney;
