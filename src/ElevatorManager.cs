@@ -231,7 +231,7 @@ public class ElevatorManager : MonoBehaviour
         {
             emicon.gameObject.SetActive(true);
             emicon.Find("emicon").gameObject.SetActive(false);
-            EmployeeManager.Instance.InitEmployee(emicon, 2, 0, true);
+            EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.E2, 0, true);
         }
         else
         {
@@ -248,7 +248,7 @@ public class ElevatorManager : MonoBehaviour
         emicon.Find("emicon").gameObject.SetActive(false);
         elevatorData.hasManager = true;
         UITools.RemoveButtonClickEvent(boxTra.gameObject);
-        EmployeeManager.Instance.InitEmployee(emicon, 2, 0, false);
+        EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.E2, 0, false);
         employeeData = EmployeeManager.Instance.employeeDataList.Find(data => data.employeeId == 0 && data.et == EmployeeType.E2);
         if (!isPlaying)
         {

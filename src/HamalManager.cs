@@ -181,7 +181,7 @@ public class HamalManager
         {
             emicon.gameObject.SetActive(true);
             emicon.Find("emicon").gameObject.SetActive(false);
-            EmployeeManager.Instance.InitEmployee(emicon, 1, 0, true);
+            EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.E1, 0, true);
             employeeData = EmployeeManager.Instance.employeeDataList.Find(data => data.employeeId == 0 && data.et == EmployeeType.E1);
         }
         else if (GameManager.GetInstance().unLockEmployee)
@@ -209,7 +209,7 @@ public class HamalManager
         {
             hm.StartWork();
         }
-        EmployeeManager.Instance.InitEmployee(emicon, 1, 0, false);
+        EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.E1, 0, false);
         employeeData = EmployeeManager.Instance.employeeDataList.Find(data => data.employeeId == 0 && data.et == EmployeeType.E1);
         
         UITools.RemoveButtonClickEvent(hamal.gameObject);

@@ -98,7 +98,7 @@ public class Room : MonoBehaviour {
             emicon.gameObject.SetActive(true);
             if (roomData.hasManager)
             {
-                EmployeeManager.Instance.InitEmployee(emicon, 3,roomId,true);
+                EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.roomEmloyee,roomId,true);
             }
             else {
                 UITools.AddButtonClickEvent(emicon.Find("emicon").gameObject, AddEmployee);
@@ -129,7 +129,7 @@ public class Room : MonoBehaviour {
         }
         emicon.Find("emicon").gameObject.SetActive(false);
         roomData.hasManager = true;
-        EmployeeManager.Instance.InitEmployee(emicon, 3, roomId, false);
+        EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.roomEmloyee, roomId, false);
         UITools.RemoveButtonClickEvent(transform.Find("bg").gameObject); ;
         worker.GetComponent<WorkerMove>().autoMove = roomData.hasManager;
         if (!worker.GetComponent<WorkerMove>().IsWorking){
