@@ -46,7 +46,7 @@ public class HamalAnimatorContr : MonoBehaviour {
     {
         yield return new WaitForSeconds(loadingTimes);
         animator.SetInteger("towalk", 3);      
-        HamalMove hm = transform.transform.GetComponent<HamalMove>();
+        HamalMove hm = transform.GetComponent<HamalMove>();
         hm.StartBack();
     }
 

@@ -130,7 +130,7 @@ public class Room : MonoBehaviour {
         emicon.Find("emicon").gameObject.SetActive(false);
         roomData.hasManager = true;
         EmployeeManager.Instance.InitEmployee(emicon, (int)EmployeeType.roomEmloyee, roomId, false);
-        UITools.RemoveButtonClickEvent(transform.Find("bg").gameObject); ;
+        UITools.RemoveButtonClickEvent(transform.Find("bg").gameObject);
         worker.GetComponent<WorkerMove>().autoMove = roomData.hasManager;
         if (!worker.GetComponent<WorkerMove>().IsWorking){
             worker.GetComponent<WorkerMove>().StartWork(false);

@@ -30,8 +30,7 @@ public class WorkerAimatorControl : MonoBehaviour
 
     public float GetCurrentAnim()
     {
-        float currentTime = anim.GetCurrentAnimatorStateInfo(0).length;
-        return currentTime;
+        return anim.GetCurrentAnimatorStateInfo(0).length;
     }
     public float GetClipLenth(string clip)
     {
@@ -75,7 +74,7 @@ public class WorkerAimatorControl : MonoBehaviour
         yield return new WaitForSeconds(workTimes);
         anim.SetInteger("towalk", 3);
         anim.speed = addBackSpeed == true ? 3 : 1;
-        WorkerMove wm = transform.transform.GetComponent<WorkerMove>();
+        WorkerMove wm = transform.GetComponent<WorkerMove>();
         wm.StartBack();
     }
 
