@@ -6,9 +6,9 @@ public class AnimatorControl : MonoBehaviour
 {
     int node;
     Animator anim;
-    Animator anim1;
-    Animator anim2;
-    Animator anim3;
+    Animator minerAnim;
+    Animator tramcarAnim;
+    Animator progressBarAnim;
     float currentTime;
     GameObject curAnimatorObj;
     int loopTimes = 1;
@@ -50,13 +50,13 @@ public class AnimatorControl : MonoBehaviour
         if (curAnimatorObj != null)
         {
             anim = curAnimatorObj.GetComponent<Animator>();
-            anim1 = curAnimatorObj.transform.Find("npc10mining").GetComponent<Animator>();
-            anim2 = curAnimatorObj.transform.Find("Tramcar5_e").GetComponent<Animator>();
-            anim3 = curAnimatorObj.transform.Find("progressBar").GetComponent<Animator>();
+            minerAnim = curAnimatorObj.transform.Find("npc10mining").GetComponent<Animator>();
+            tramcarAnim = curAnimatorObj.transform.Find("Tramcar5_e").GetComponent<Animator>();
+            progressBarAnim = curAnimatorObj.transform.Find("progressBar").GetComponent<Animator>();
             anim.speed = 2;
-            anim1.speed = 2;
-            anim2.speed = 2;
-            anim3.speed = 2;
+            minerAnim.speed = 2;
+            tramcarAnim.speed = 2;
+            progressBarAnim.speed = 2;
         }
     }
     public void RegainSpeed()
@@ -64,13 +64,13 @@ public class AnimatorControl : MonoBehaviour
         if (curAnimatorObj != null)
         {
             anim = curAnimatorObj.GetComponent<Animator>();
-            anim1 = curAnimatorObj.transform.Find("npc10mining").GetComponent<Animator>();
-            anim2 = curAnimatorObj.transform.Find("Tramcar5_e").GetComponent<Animator>();
-            anim3 = curAnimatorObj.transform.Find("progressBar").GetComponent<Animator>();
+            minerAnim = curAnimatorObj.transform.Find("npc10mining").GetComponent<Animator>();
+            tramcarAnim = curAnimatorObj.transform.Find("Tramcar5_e").GetComponent<Animator>();
+            progressBarAnim = curAnimatorObj.transform.Find("progressBar").GetComponent<Animator>();
             anim.speed = 1;
-            anim1.speed = 1;
-            anim2.speed = 1;
-            anim3.speed = 1;
+            minerAnim.speed = 1;
+            tramcarAnim.speed = 1;
+            progressBarAnim.speed = 1;
         }
     }
 
