@@ -263,7 +263,7 @@ public class World
 
     static readonly int[] RedPackAdTypes = { 4, 9, 10, 12 }, GoldAdTypes = { 2, 3 };
 
-    /// <summary>A checked, unused ad of one of the types, for this code; it is used up.</summary>
+    /// <summary>A checked, unused ad that matches (the callers match its type and code); it is used up. False when there is none.</summary>
     bool TakeAd(Player p, Func<Ad, bool> match)
     {
         var ad = p.Ads.Values.FirstOrDefault(a => a.Checked && !a.Used && match(a));
