@@ -24,7 +24,7 @@ public class WithDrawRedPackWin : GTWindow
 
     private Transform fastTra;
     private Transform fastDesBgTra;
-    private Button fastO3Btn;
+    private Button fast03Btn;
     private Button fast10Btn;
     private Button signInBtn;
     private Transform signedInBtn;
@@ -105,8 +105,8 @@ public class WithDrawRedPackWin : GTWindow
         // Kept hidden until a fast button is selected; UpdateSignUI is what shows it.
         fastDesBgTra.gameObject.SetActive(false);
 
-        fastO3Btn = fastTra.Find("Content/0").GetComponent<Button>();
-        fastO3Btn.onClick.AddListener(OnClickFast03Btn);
+        fast03Btn = fastTra.Find("Content/0").GetComponent<Button>();
+        fast03Btn.onClick.AddListener(OnClickFast03Btn);
 
         fast10Btn = fastTra.Find("Content/1").GetComponent<Button>();
         fast10Btn.onClick.AddListener(OnClickFast10Btn);
@@ -167,14 +167,14 @@ public class WithDrawRedPackWin : GTWindow
 
             if (fast03)
             {
-                ChangeSelectBtn(fastO3Btn);
+                ChangeSelectBtn(fast03Btn);
             }
             else
             {
                 // Clearing the selection makes ChangeSelectBtn treat this as a first pick, so only
                 // fast10Btn is turned green and the hidden 0.3 button is not touched.
                 curSelectBtn = null;
-                fastO3Btn.gameObject.SetActive(false);
+                fast03Btn.gameObject.SetActive(false);
                 ChangeSelectBtn(fast10Btn);
             }
         }
@@ -200,7 +200,7 @@ public class WithDrawRedPackWin : GTWindow
         }
         else
         {
-            if (curSelectBtn == fastO3Btn || curSelectBtn == fast10Btn)
+            if (curSelectBtn == fast03Btn || curSelectBtn == fast10Btn)
             {
                 fastDesBgTra.gameObject.SetActive(false);
             }
@@ -320,7 +320,7 @@ public class WithDrawRedPackWin : GTWindow
     {
         curDaySign = GameManager.GetInstance().curSignInData.hasSignIn;
 
-        if(curSelectBtn == fastO3Btn)
+        if(curSelectBtn == fast03Btn)
         {
             fastDesBgTra.gameObject.SetActive(true);
             // The 0.3 and 1 here are display text only; the amounts actually requested are 30 and
@@ -374,7 +374,7 @@ public class WithDrawRedPackWin : GTWindow
         isNewUser = fast03 || fast10;
         if (isNewUser)
         {
-            fastO3Btn.gameObject.SetActive(fast03);
+            fast03Btn.gameObject.SetActive(fast03);
             fast10Btn.gameObject.SetActive(fast10);
             SeverAPI.Instance.RequestMySignInInfo(MySignInfoCallBack);
         }
@@ -394,8 +394,8 @@ public class WithDrawRedPackWin : GTWindow
 
         // Re-clicking the selected button returns early, so icons are not reloaded and the sign
         // panel is not redrawn.
-        if (curSelectBtn == fastO3Btn) { return; }
-        ChangeSelectBtn(fastO3Btn);
+        if (curSelectBtn == fast03Btn) { return; }
+        ChangeSelectBtn(fast03Btn);
     }
 
     private void OnClickFast10Btn()
@@ -464,7 +464,7 @@ public class WithDrawRedPackWin : GTWindow
         pressDownOnClickWithDraw = true;
         // Fast options do not withdraw here. They refetch user info, and CheckUserInfoCallBack
         // decides using the server's current sold-out state.
-        if(curSelectBtn == fastO3Btn)
+        if(curSelectBtn == fast03Btn)
         {
             if (!curDaySign)
             {
@@ -605,7 +605,7 @@ public class WithDrawRedPackWin : GTWindow
                 && (GameManager.GetInstance().curPersonCenterUserInfo.withdrawalSwitch3 == 1);
             fast10 = (GameManager.GetInstance().curPersonCenterUserInfo.fast_pay_10 == 0)
                 && (GameManager.GetInstance().curPersonCenterUserInfo.withdrawalSwitch10 == 1);
-            if (curSelectBtn == fastO3Btn)
+            if (curSelectBtn == fast03Btn)
             {
                 if (fast03)
                 {
@@ -740,7 +740,7 @@ public class WithDrawRedPackWin : GTWindow
     public void UpdateBalanceMoneyShow()
     {
         balanceMoney.text = GameManager.GetInstance().curPersonCenterUserInfo.amount / 100 + ".";
-        float f = ((float)GameManager.GetInstance().curPersonCenterUserInfo.amount / 100.0f);
+        float f = GameManager.GetInstance().curPersonCenterUserInfo.amount / 100.0f;
         balanceMoney.transform.Find("value").GetComponent<Text>().text = f.ToString().Contains(".") ? f.ToString().Substring(f.ToString().IndexOf('.') + 1) : "00";
         
     }
