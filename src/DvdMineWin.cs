@@ -93,10 +93,10 @@ public class DvdMineWin : GTWindow
 		detailsBtn1 = transform.Find ("bg/midDes/details").GetComponent<Button> ();
 		detailsBtn1.onClick.AddListener (OpenPlayingMethod);
 
-		InitnitScrollView ();
+		InitScrollView ();
 	}
 
-	private void InitnitScrollView()
+	private void InitScrollView()
 	{
 		if (data.redMineUserInfos == null || data.redMineUserInfos.Count <= 0) 
 		{
