@@ -215,10 +215,10 @@ public class UIbtnManager : MonoBehaviour
         {
             win.gameObject.SetActive(false);
         }
-        NotEnoughCoinsWin win2 = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
-        if (win2 != null)
+        NotEnoughCoinsWin notEnoughWin = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
+        if (notEnoughWin != null)
         {
-            win2.gameObject.SetActive(false);
+            notEnoughWin.gameObject.SetActive(false);
         }
     }
 
@@ -1022,10 +1022,10 @@ public class UIbtnManager : MonoBehaviour
         }
         if (GuidesModel.instance.isInGuide)
         {
-            GuideHollowWin win2 = GTUIManager.Instance.GetWindow<GuideHollowWin>();
-            if (win2 != null)
+            GuideHollowWin guideWin = GTUIManager.Instance.GetWindow<GuideHollowWin>();
+            if (guideWin != null)
             {
-                win2.Close();
+                guideWin.Close();
             }
         }
 
@@ -1077,10 +1077,10 @@ public class UIbtnManager : MonoBehaviour
         }
         if (GuidesModel.instance.isInGuide)
         {
-            GuideHollowWin win2 = GTUIManager.Instance.GetWindow<GuideHollowWin>();
-            if (win2 != null)
+            GuideHollowWin guideWin = GTUIManager.Instance.GetWindow<GuideHollowWin>();
+            if (guideWin != null)
             {
-                win2.Close();
+                guideWin.Close();
             }
         }
         lastClickSellBtnTimes = TimeManager.GetNowTimeInt();
@@ -1182,9 +1182,9 @@ public class UIbtnManager : MonoBehaviour
         }
     }
 
-    private void GetRedMineWin(GTWindow win)
+    private void CloseGetRedMineWin(GTWindow win)
     {
-        GTUIManager.Instance.UnRegisterWindowCloseListener(typeof(GetRedMineWin).Name, GetRedMineWin);
+        GTUIManager.Instance.UnRegisterWindowCloseListener(typeof(GetRedMineWin).Name, CloseGetRedMineWin);
         OnClickCloseRedPackWin();
     }
 
@@ -1196,7 +1196,7 @@ public class UIbtnManager : MonoBehaviour
             if (GameManager.GetInstance().curLevelUpData.RedPackeMine == 1)
             {
                 GTUIManager.Instance.OpenWindow(typeof(GetRedMineWin), "Prefabs/UI/GetRedMine", false, null, 1);
-                GTUIManager.Instance.RegisterWindowCloseListener(typeof(GetRedMineWin).Name, GetRedMineWin);
+                GTUIManager.Instance.RegisterWindowCloseListener(typeof(GetRedMineWin).Name, CloseGetRedMineWin);
 
             }
             else
@@ -1350,15 +1350,15 @@ public class UIbtnManager : MonoBehaviour
         {
             win.Close();
         }
-        NotEnoughCoinsWin win2 = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
-        if (win2 != null)
+        NotEnoughCoinsWin notEnoughWin = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
+        if (notEnoughWin != null)
         {
-            win2.Close();
+            notEnoughWin.Close();
         }
-        TreasureBoxWin win3 = GTUIManager.Instance.GetWindow<TreasureBoxWin>();
-        if (win3 != null)
+        TreasureBoxWin boxWin = GTUIManager.Instance.GetWindow<TreasureBoxWin>();
+        if (boxWin != null)
         {
-            win3.Close();
+            boxWin.Close();
         }
         if (sucess)
         {
@@ -1418,16 +1418,16 @@ public class UIbtnManager : MonoBehaviour
         GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, msg, null);
 
         GetCoinsWin win = GTUIManager.Instance.GetWindow<GetCoinsWin>();
-        NotEnoughCoinsWin win2 = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
+        NotEnoughCoinsWin notEnoughWin = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
 
         if (win != null)
         {
             win.pressDown = false;
 
         }
-        if(win2 != null)
+        if(notEnoughWin != null)
         {
-            win2.pressDown = false;
+            notEnoughWin.pressDown = false;
         }
 
         if(_curType == 11)
@@ -1467,11 +1467,11 @@ public class UIbtnManager : MonoBehaviour
                 win.pressDown = false;
                 win.Close();
             }
-            NotEnoughCoinsWin win2 = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
-            if (win2 != null)
+            NotEnoughCoinsWin notEnoughWin = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
+            if (notEnoughWin != null)
             {
-                win2.pressDown = false;
-                win2.Close();
+                notEnoughWin.pressDown = false;
+                notEnoughWin.Close();
             }
 
             if (_curType == 11)
@@ -1523,14 +1523,14 @@ public class UIbtnManager : MonoBehaviour
         {
             GTUIManager.Instance.OpenDialog(GTUIManager.DialogType.AutoClose, data.msg, null);
             GetCoinsWin win = GTUIManager.Instance.GetWindow<GetCoinsWin>();
-            NotEnoughCoinsWin win2 = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
+            NotEnoughCoinsWin notEnoughWin = GTUIManager.Instance.GetWindow<NotEnoughCoinsWin>();
             if (win != null)
             {
                 win.pressDown = false;
             }
-            if(win2 != null)
+            if(notEnoughWin != null)
             {
-                win2.pressDown = false;
+                notEnoughWin.pressDown = false;
             }
 
             if(_curType == 11)
