@@ -121,7 +121,7 @@ public class DigClubWin : GTWindow
 		curGenerationUnits.text = GameManager.GetInstance ().curGroupWinData.Amount + ".";
 		curGenerationDes.text = string.Format("第{0}阶段X{1:0.0#}倍加速",  GameManager.GetInstance ().curGroupWinData.profit_stage, GameManager.GetInstance ().curGroupWinData.AdditionRatio / 100f);
 
-		float progressNum = GameManager.GetInstance ().curGroupWinData.Amount > 0 ? systemTotalIncome / (float)GameManager.GetInstance ().curGroupWinData.Amount : 0f;
+		float progressNum = GameManager.GetInstance ().curGroupWinData.Amount > 0 ? systemTotalIncome / GameManager.GetInstance ().curGroupWinData.Amount : 0f;
 		curProgress.fillAmount = progressNum;
 		curProgressDes.text = string.Format("已解锁{0:0.###}%,解锁后 <color=#f9665f>{1}</color> 元现金将自动存入钱包", progressNum * 100,GameManager.GetInstance ().curGroupWinData.Amount.ToString());
 

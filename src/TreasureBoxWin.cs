@@ -100,7 +100,7 @@ public class TreasureBoxWin : GTWindow
     private void OpenMoneyTabWin()
     {
         hasOpen = true;
-        SeverAPI.Instance.RequestGetGold(coinsCode, "0", new SeverAPI.RequestConfigCallBack(UIbtnManager.instance.GetGoldReturn));
+        SeverAPI.Instance.RequestGetGold(coinsCode, "0", UIbtnManager.instance.GetGoldReturn);
         UIbtnManager.instance.FeedAdtype = 0;
         UIbtnManager.instance.OpenFeedAD();
         UIbtnManager.instance.OpenBanner();

@@ -21,7 +21,7 @@ namespace Gt
             {
                 gameObject.SetActive(false);
             }
-            getBtn = transform.Find("bg/bg/getBtn").transform;
+            getBtn = transform.Find("bg/bg/getBtn");
             getBtn.GetComponent<Button>().onClick.AddListener(OnClickGetBtn);
             LoadCompelet();
         }
