@@ -43,11 +43,11 @@ public class GameManager
 
     public SellReturnData curSellData;
     public LevelUpReturnData curLevelUpData;
-    public RedPackReturnData curlRedPackData;
+    public RedPackReturnData curRedPackData;
     public GetGoldReturnData curGetGoldReturnData;
     public DayGetGoldReturnData dayGetGoldReturnData;
     public ShakeReturnData curShakeData;
-    public BonusReturnData curBounsReturnData;
+    public BonusReturnData curBonusReturnData;
     public ExpressRewardAdData curExpressRewardAdData;
     public List<UnreceivedRedPackData> curUnreceivedRedPackDatas;
     public PersonCenterUserInfo curPersonCenterUserInfo;
@@ -126,8 +126,8 @@ public class GameManager
 
     public void ConsverGetRedPackData(string json)
     {
-        curlRedPackData = Consver<RedPackReturnData>(json) ?? curlRedPackData;
-        userData.amount = curlRedPackData.amount;
+        curRedPackData = Consver<RedPackReturnData>(json) ?? curRedPackData;
+        userData.amount = curRedPackData.amount;
     }
 
     public void ConsverGetGoldData(string json)
@@ -147,7 +147,7 @@ public class GameManager
 
     public void ConseverBonusData(string json)
     {
-        curBounsReturnData = Consver<BonusReturnData>(json) ?? curBounsReturnData;
+        curBonusReturnData = Consver<BonusReturnData>(json) ?? curBonusReturnData;
     }
 
     /// <summary>

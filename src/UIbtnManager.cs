@@ -1106,7 +1106,7 @@ public class UIbtnManager : MonoBehaviour
         needRequestAddition = AdditionTimes > 0;
         curBonus = 0f;
 
-        BonusReturnData temp = GameManager.GetInstance().curBounsReturnData;
+        BonusReturnData temp = GameManager.GetInstance().curBonusReturnData;
         GTUIManager.Instance.OpenWindow(typeof(GetRedPack), "Prefabs/GetRedPack", false, null, temp.Parameter);
 
         Umeng.Analytics.Event("miningMoney");
@@ -1133,7 +1133,7 @@ public class UIbtnManager : MonoBehaviour
         needRequestAddition = AdditionTimes > 0;
         curBonus = 0f;
 
-        BonusReturnData temp = GameManager.GetInstance().curBounsReturnData;
+        BonusReturnData temp = GameManager.GetInstance().curBonusReturnData;
         OpenGetGoldNeedData data = new OpenGetGoldNeedData();
         data.type = 3;
         _curType = 3;
@@ -1300,7 +1300,7 @@ public class UIbtnManager : MonoBehaviour
     {
         if (sucess)
         {
-            BonusReturnData temp = GameManager.GetInstance().curBounsReturnData;
+            BonusReturnData temp = GameManager.GetInstance().curBonusReturnData;
             AdditionTimes = temp.AdditionTimes;
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic["times"] = (totalBoundsTimes - AdditionTimes).ToString();

@@ -11,7 +11,7 @@ namespace Gt
         {
             redPackNum=transform.Find("bg/bg/num");
             closeBtn=transform.Find("bg/bg/getBtn/btn");
-            redPackNum.GetComponent<Text>().text = (GameManager.GetInstance().curlRedPackData.collect/100.0f).ToString();
+            redPackNum.GetComponent<Text>().text = (GameManager.GetInstance().curRedPackData.collect/100.0f).ToString();
             closeBtn.GetComponent<Button>().onClick.AddListener(() =>
             {
                 AudioManager.GetInstance().PlaySound("ClickBtn");

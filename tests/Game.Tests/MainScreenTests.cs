@@ -166,7 +166,7 @@ public class MainScreenTests
         Opens("GetRedPackReturn(Clone)");
         Assert.Contains("[ad] reward video watched and closed", Play.Output);
         Assert.False(On(Tip + "GetRedPack(Clone)"));
-        int fen = Game.curlRedPackData.collect;
+        int fen = Game.curRedPackData.collect;
         Assert.InRange(fen, 10, 40);
         Assert.Equal((fen / 100f).ToString(), Text(Tip + "GetRedPackReturn(Clone)/bg/bg/num"));
         Play.Do("click " + Tip + "GetRedPackReturn(Clone)/bg/bg/getBtn/btn");
