@@ -76,11 +76,11 @@ public class GTUIManager
         }
 
         //每个窗口都有各自的脚本，所以每次打开不可能是现成脚本，所以必须通过Type获得脚本继承GTWindow,是脚本都行，所以类比如是GTWindow子类
-        var type1 = targetObj.AddComponent(type) as GTWindow;
-        type1.winId = window.winId;
-        type1.path = window.path;
-        window.win = type1;
-        type1.OnInit(param);
+        var winScript = targetObj.AddComponent(type) as GTWindow;
+        winScript.winId = window.winId;
+        winScript.path = window.path;
+        window.win = winScript;
+        winScript.OnInit(param);
         windowInfosDic[window.winId] = window;
         pathPrefabDic[path] = targetObj;
     }
@@ -88,17 +88,13 @@ public class GTUIManager
     /// <summary> 检查当前是否存在弹出窗口 </summary>
     public bool CheckHasWinOpened()
     {
-        var win = false;
-        win = windowInfosDic != null && windowInfosDic.Count > 0;
-        return win;
+        return windowInfosDic != null && windowInfosDic.Count > 0;
     }
 
     /// <summary> 判断是否存在除大厅外其它的窗口界面 </summary>
     public bool CheckHasOtherWinOpened()
     {
-        var win = false;
-        win = (windowInfosDic != null && windowInfosDic.Count > 1);
-        return win;
+        return windowInfosDic != null && windowInfosDic.Count > 1;
     }
 
     public bool dialogHasOpened;
@@ -165,7 +161,6 @@ public class GTUIManager
         }
 
         Type type = win.GetType();
-        string str = type.Name;
         bool hasType = windowCloseEvent.ContainsKey(type.Name);
         if (hasType)
             windowCloseEvent[type.Name](win);
