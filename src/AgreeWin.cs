@@ -10,8 +10,8 @@ public class AgreeWin : GTWindow
 {
 
     private Button agreeBtn;
-    private Button btn1;
-    private Button btn2;
+    private Button suggestBtn;
+    private Button privacyBtn;
     // Use this for initialization
     void Start()
     {
@@ -24,15 +24,15 @@ public class AgreeWin : GTWindow
        
         // These two buttons open the same prefabs as the suggestion and privacy buttons in
         // AboutApkWin.
-        btn1 = transform.Find("bg/bg/des/btn1").GetComponent<Button>();
-        btn1.onClick.AddListener(() =>
+        suggestBtn = transform.Find("bg/bg/des/btn1").GetComponent<Button>();
+        suggestBtn.onClick.AddListener(() =>
         {
             AudioManager.GetInstance().PlaySound("ClickBtn", false);
             GTUIManager.Instance.OpenWindow(typeof(PlayingWin), "Prefabs/UI/SuggestTxt", false, null, null);
         });
 
-        btn2 = transform.Find("bg/bg/des/btn2").GetComponent<Button>();
-        btn2.onClick.AddListener(() =>
+        privacyBtn = transform.Find("bg/bg/des/btn2").GetComponent<Button>();
+        privacyBtn.onClick.AddListener(() =>
         {
             AudioManager.GetInstance().PlaySound("ClickBtn", false);
             GTUIManager.Instance.OpenWindow(typeof(PlayingWin), "Prefabs/UI/PrivacyTxt", false, null, null);

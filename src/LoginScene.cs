@@ -14,8 +14,8 @@ public class LoginScene : MonoBehaviour {
 
     private Color curColor;
     private Button wechatBtn;
-    private Button clickBtn;
-    private Button clickBtn1;
+    private Button suggestBtn;
+    private Button privacyBtn;
 
     private Transform agreeBtn;
     private Transform disAgreeBtn;
@@ -68,8 +68,8 @@ public class LoginScene : MonoBehaviour {
         agreeBtn = transform.Find("bg/des/tab1");
         disAgreeBtn = transform.Find("bg/des/tab");
         wechatBtn.onClick.AddListener(OnClickWeChat);
-        clickBtn = transform.Find("bg/des/des/btn1").GetComponent<Button>();
-        clickBtn.onClick.AddListener(() =>
+        suggestBtn = transform.Find("bg/des/des/btn1").GetComponent<Button>();
+        suggestBtn.onClick.AddListener(() =>
         {
             if(requesting)
             {
@@ -79,8 +79,8 @@ public class LoginScene : MonoBehaviour {
             GTUIManager.Instance.OpenWindow(typeof(PlayingWin), "Prefabs/UI/SuggestTxt");
            
         });
-        clickBtn1 = transform.Find("bg/des/des/btn2").GetComponent<Button>();
-        clickBtn1.onClick.AddListener(() =>
+        privacyBtn = transform.Find("bg/des/des/btn2").GetComponent<Button>();
+        privacyBtn.onClick.AddListener(() =>
         {
             if (requesting)
             {
