@@ -174,8 +174,6 @@ public class SeverAPI : MonoBehaviour {
         form.AddField("name", name);
         form.AddField("password", password);
 
-        Dictionary<string, string> headers = new Dictionary<string, string>();
-
         UnityWebRequest www = UnityWebRequest.Post(LoginURL, form);
         yield return www.SendWebRequest();
 
@@ -235,7 +233,6 @@ public class SeverAPI : MonoBehaviour {
         form.AddField("invite_id", inviteId);
         //登陆途径
         form.AddField("source", source);
-        Dictionary<string, string> headers = new Dictionary<string, string>();
 
         UnityWebRequest www = UnityWebRequest.Post(WXLoginURL, form);
         yield return www.SendWebRequest();
@@ -567,10 +564,10 @@ public class SeverAPI : MonoBehaviour {
             {
                 Debug.Log("请求用户数据");
                 Dictionary<string, object> dataData = dataJson["data"] as Dictionary<string, object>;
-                string useerData = JsonConvert.SerializeObject(dataData);
-                if (!string.IsNullOrEmpty(useerData))
+                string userData = JsonConvert.SerializeObject(dataData);
+                if (!string.IsNullOrEmpty(userData))
                 {
-                    GameManager.GetInstance().ConsverUserData(useerData);
+                    GameManager.GetInstance().ConsverUserData(userData);
                     data.result = true;
                 }
             }
@@ -1465,14 +1462,14 @@ public class SeverAPI : MonoBehaviour {
                     InvitationWinData ivDatas = JsonMapper.ToObject<InvitationWinData>(datas);
                     if (ivDatas != null)
                     {
-                        Dictionary<string, object> b = dataJson["inviterdata"] as Dictionary<string, object>;
-                        ivDatas.isBind = b["isbind"].ToString().ToLower() == "true" ? true : false;
+                        Dictionary<string, object> inviterData = dataJson["inviterdata"] as Dictionary<string, object>;
+                        ivDatas.isBind = inviterData["isbind"].ToString().ToLower() == "true";
                         if (ivDatas.isBind)
                         {
-                            ivDatas.user_nickname = b["user_nickname"].ToString();
-                            ivDatas.user_headimgurl = b["user_headimgurl"].ToString();
-                            ivDatas.friend_profit_total = int.Parse(b["friend_profit_total"].ToString());
-                            ivDatas.lv = int.Parse(b["level"].ToString());
+                            ivDatas.user_nickname = inviterData["user_nickname"].ToString();
+                            ivDatas.user_headimgurl = inviterData["user_headimgurl"].ToString();
+                            ivDatas.friend_profit_total = int.Parse(inviterData["friend_profit_total"].ToString());
+                            ivDatas.lv = int.Parse(inviterData["level"].ToString());
                         }
                         GameManager.GetInstance().curInvitationWinData = ivDatas;
                     }
@@ -2148,7 +2145,7 @@ public class SeverAPI : MonoBehaviour {
                 data.result = true;
                 Dictionary<string, object> dataData = dataJson["data"] as Dictionary<string, object>;
                 UIbtnManager.instance.freeAccelerateCode = dataData["code"].ToString();
-                UIbtnManager.instance.isFirstFree = int.Parse(dataData["isFree"].ToString())==0?false:true;
+                UIbtnManager.instance.isFirstFree = int.Parse(dataData["isFree"].ToString()) != 0;
                 UIbtnManager.instance.freeAccelerateTime = int.Parse(dataData["ttl"].ToString());
                 if (requestDataCallback != null)
                     requestDataCallback(data);
@@ -2372,7 +2369,6 @@ public class SeverAPI : MonoBehaviour {
             if (status.ToLower() == "true")
             {
                 data.result = true;
-                Dictionary<string, object> dataData = dataJson["data"] as Dictionary<string, object>;
                 string list = JsonConvert.SerializeObject(dataJson["data"]);
                 GameManager.GetInstance().curStartTurntableDatas = JsonMapper.ToObject<StartTurntableData>(list);
                 if (requestDataCallback != null)
