@@ -1298,9 +1298,9 @@ public class SeverAPI : MonoBehaviour {
 
     public void RequestWithDraw(int amount, string payType, RequestDataCallback requestDataCallback,string userRealName="", string sourceType = "APP")
     {
-        StartCoroutine(CallPostWithDaw(amount, payType, requestDataCallback, userRealName,sourceType));
+        StartCoroutine(CallPostWithDraw(amount, payType, requestDataCallback, userRealName,sourceType));
     }
-    IEnumerator CallPostWithDaw(int amount, string payType, RequestDataCallback requestDataCallback,string name,string sourceType)
+    IEnumerator CallPostWithDraw(int amount, string payType, RequestDataCallback requestDataCallback,string name,string sourceType)
     {
         while (refeshing)
         {
@@ -1359,9 +1359,9 @@ public class SeverAPI : MonoBehaviour {
 
     public void RequestWithDrawRecord(RequestDataCallback requestDataCallback)
     {
-        StartCoroutine(CallPostGetRecorrd(requestDataCallback));
+        StartCoroutine(CallPostGetRecord(requestDataCallback));
     }
-    IEnumerator CallPostGetRecorrd(RequestDataCallback requestDataCallback)
+    IEnumerator CallPostGetRecord(RequestDataCallback requestDataCallback)
     {
         while (refeshing)
         {
