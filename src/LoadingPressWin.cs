@@ -23,7 +23,7 @@ public class LoadingPressWin : GTWindow
         while (loadTra.GetComponent<Image>().fillAmount < 1f)
         {
             loadTra.GetComponent<Image>().fillAmount += 0.01f;
-            percent.text = (((int) (loadTra.GetComponent<Image>().fillAmount*100f) + "%")).ToString();
+            percent.text = (int) (loadTra.GetComponent<Image>().fillAmount*100f) + "%";
             yield return new WaitForSeconds(0.01f);
         }
         yield return new WaitForSeconds(1f);

@@ -139,8 +139,7 @@ public class ResourceManager
     {
         if (!string.IsNullOrEmpty(path))
         {
-            T res = Resources.Load<T>(path);
-            return res;
+            return Resources.Load<T>(path);
         }
         return null;
     }
@@ -176,8 +175,7 @@ public class ResourceManager
     {
         if (!string.IsNullOrEmpty(path))
         {
-            T[] reses = Resources.LoadAll<T>(path);
-            return reses;
+            return Resources.LoadAll<T>(path);
         }
         return null;
     }

@@ -68,9 +68,7 @@ public class UITools
         _reHourStr = _reHourStr == "0" ? string.Empty : _reHourStr + "小时";
         _reMinuteStr = _reMinuteStr == "00" ? string.Empty : _reMinuteStr + "分钟";
         _reSecondStr = _reSecondStr + " 秒";
-        string _time = _reHourStr + _reMinuteStr + _reSecondStr;
-
-        return _time;
+        return _reHourStr + _reMinuteStr + _reSecondStr;
     }
     /// <summary>
     /// 给组件添加事件
