@@ -1762,11 +1762,11 @@ public class SeverAPI : MonoBehaviour {
                 data.result = true;
                 Dictionary<string, object> dataData = dataJson["data"] as Dictionary<string, object>;
                 string directFriends = JsonConvert.SerializeObject(dataData["parents"]);
-                string diffuseFreinds = JsonConvert.SerializeObject(dataData["grandpa"]);
+                string diffuseFriends = JsonConvert.SerializeObject(dataData["grandpa"]);
                 if (!string.IsNullOrEmpty(directFriends))
                     GameManager.GetInstance().curDirectFriends = JsonMapper.ToObject<List<GroupFriendsData>>(directFriends);
-                if (!string.IsNullOrEmpty(diffuseFreinds))
-                    GameManager.GetInstance().curDiffuseFriends = JsonMapper.ToObject<List<GroupFriendsData>>(diffuseFreinds);
+                if (!string.IsNullOrEmpty(diffuseFriends))
+                    GameManager.GetInstance().curDiffuseFriends = JsonMapper.ToObject<List<GroupFriendsData>>(diffuseFriends);
                 if (requestDataCallback != null)
                     requestDataCallback(data);
             }

@@ -74,7 +74,7 @@ public class demoTest : MonoBehaviour
         {
             count = 6;
         }
-        float oneAgnle = 360f / count;
+        float oneAngle = 360f / count;
         for (int i = 0; i < count; i++)
         {
             var obj = Instantiate(ResourceManager.Instance.ResourceLoad<GameObject>("Prefabs/UI/singleCoin"));
@@ -83,10 +83,10 @@ public class demoTest : MonoBehaviour
             obj.transform.localScale = Vector3.one;
             // The z rotation is |angle*i - 360|, so i=0 gets 360 (the same as 0) and i=1 at 72
             // degrees gets 288.
-            obj.transform.localEulerAngles = new Vector3(0, 0, Mathf.Abs(oneAgnle * i - 360));
+            obj.transform.localEulerAngles = new Vector3(0, 0, Mathf.Abs(oneAngle * i - 360));
             // With fRadius 100 and 72 degrees, x is about 95.1 and y is about 30.9.
-            float x = fRadius * Mathf.Sin(oneAgnle * i * Mathf.Deg2Rad);
-            float y = fRadius * Mathf.Cos(oneAgnle * i * Mathf.Deg2Rad);
+            float x = fRadius * Mathf.Sin(oneAngle * i * Mathf.Deg2Rad);
+            float y = fRadius * Mathf.Cos(oneAngle * i * Mathf.Deg2Rad);
             obj.transform.DOLocalMove(new Vector3(x, y, 0f), 0.5f).SetEase(Ease.Linear).OnComplete(()=> 
             {
 
@@ -96,7 +96,7 @@ public class demoTest : MonoBehaviour
     }
     public void CreatCircle()
     {
-        float oneAgnle = 360f / iconCount;
+        float oneAngle = 360f / iconCount;
         for (int i = 0; i < iconCount; i++)
         {
             // The local obj hides the field, so this.obj names the prefab.
@@ -104,10 +104,10 @@ public class demoTest : MonoBehaviour
             // Passing false keeps the clone's local values, so the localPosition set next is
             // measured from tra.
             obj.transform.SetParent(tra, false);
-            float x = fRadius * Mathf.Sin(oneAgnle * i * Mathf.Deg2Rad);
-            float y = fRadius * Mathf.Cos(oneAgnle * i * Mathf.Deg2Rad);
+            float x = fRadius * Mathf.Sin(oneAngle * i * Mathf.Deg2Rad);
+            float y = fRadius * Mathf.Cos(oneAngle * i * Mathf.Deg2Rad);
             obj.transform.localPosition = new Vector3(x, y, 0);
-            obj.transform.localEulerAngles = new Vector3(0, 0, Mathf.Abs(oneAgnle * i - 360));
+            obj.transform.localEulerAngles = new Vector3(0, 0, Mathf.Abs(oneAngle * i - 360));
             obj.name = i.ToString();
         }
     }
