@@ -63,7 +63,7 @@ public class UILogicEvent
     /// </summary>
     public const string TotalMoneyChange = "TotalCoinsMsg";
     //获取电梯里的钱
-    public const string GetWarehouseMoneyMoney = "GetElevatorMoneyMsg";
+    public const string GetWarehouseMoney = "GetElevatorMoneyMsg";
     /// <summary>
     /// 房间内灰尘金额改变事件
     /// </summary>
