@@ -1,7 +1,5 @@
 // Issue 5: the start and the login screen's jobs, through the start's scenes and typed commands;
 // then the rules they rest on: the saves (issue 3) and SeverAPI's requests against the server (issue 4).
-using System.Net;
-using System.Net.Sockets;
 using Tools;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,16 +11,6 @@ public class LoginTests
     static Color WeChatColor() => GameObject.Find("login").transform.Find("bg/wxbtn").GetComponent<Image>().color;
 
     static bool Shown(string text) => Play.Until(() => Play.Tree("main").Contains(text));
-
-    // A loopback address where nothing listens.
-    static string ClosedPort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        string closed = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return closed;
-    }
 
     static void AssertInOrder(params string[] lines)
     {
@@ -124,7 +112,7 @@ public class LoginTests
         string server = Environment.GetEnvironmentVariable("GAME_SERVER");
         try
         {
-            Environment.SetEnvironmentVariable("GAME_SERVER", ClosedPort());
+            Environment.SetEnvironmentVariable("GAME_SERVER", Play.FreeAddress());
             Play.Do(Agree, "click login/bg/wxbtn");
             Assert.True(Play.Saw("Error:Cannot connect"));
             Play.Wait(0.1f);
@@ -150,7 +138,7 @@ public class LoginTests
         Assert.True(Play.Until(() => Play.Output.Split("[native] weiLogin").Length == 3));
 
         string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-        Environment.SetEnvironmentVariable("GAME_SERVER", ClosedPort()); // the login request fails
+        Environment.SetEnvironmentVariable("GAME_SERVER", Play.FreeAddress()); // the login request fails
         try
         {
             Play.Do("send Social LoginCallback h12-retry");

@@ -2,10 +2,6 @@
 // scenes and typed commands; then the rules they rest on (cash-out amounts, the share result).
 // These tests talk to their own stand-in server so that they can reach its World where driving
 // the game would be too slow (a balance of yuan, a full dividend bar, the next days' clock).
-using System.Net;
-using System.Net.Sockets;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.Extensions.DependencyInjection;
 using UnityEngine;
 using Srv = StandInServer;
 
@@ -14,23 +10,16 @@ public class PersonCenterTests : IDisposable
     const string PC = "UI/tooltip/PersonCenter(Clone)", W = "UI/tooltip/WithdrawRedPack(Clone)",
         Inv = "UI/tooltip/Invitation(Clone)", Fill = "UI/tooltip/FillInviter(Clone)", Club = "UI/tooltip/DigClub(Clone)",
         Cert = "UI/tooltip/Certification(Clone)", Friends = "UI/tooltip/DigClubFriendsWin(Clone)";
-    static WebApplication host;
     static Srv.World world;
     static string shared, own;
 
     public PersonCenterTests()
     {
-        if (host == null)
+        if (world == null)
         {
             Play.Start(); // the harness's server and scenes first
             shared = Environment.GetEnvironmentVariable("GAME_SERVER");
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            own = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            host = GameServerHost.Create(new[] { "--urls", own });
-            host.StartAsync().Wait();
-            world = host.Services.GetRequiredService<Srv.World>();
+            world = Play.StartServer(out own);
         }
         Environment.SetEnvironmentVariable("GAME_SERVER", own);
     }

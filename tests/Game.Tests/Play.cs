@@ -21,13 +21,7 @@ public static class Play
     {
         if (url == null)
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            var host = GameServerHost.Create(new[] { "--urls", url });
-            host.StartAsync().Wait();
-            Server = host.Services.GetRequiredService<StandInServer.World>();
+            Server = StartServer(out url);
             Environment.SetEnvironmentVariable("GAME_SERVER", url);
             Scenes.Register();
         }
@@ -42,6 +36,29 @@ public static class Play
         Console.SetOut(output);
         Player.Boot("loginScene");
         Player.Step(2);
+    }
+
+    // A loopback address where nothing listens.
+    public static string FreeAddress()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        string address = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return address;
+    }
+
+    // The started servers, held so that they serve until the tests end.
+    static readonly List<Microsoft.AspNetCore.Builder.WebApplication> hosts = new();
+
+    // Starts a stand-in server at a free loopback address: its address, and its state.
+    public static StandInServer.World StartServer(out string address)
+    {
+        address = FreeAddress();
+        var host = GameServerHost.Create(new[] { "--urls", address });
+        host.StartAsync().Wait();
+        hosts.Add(host);
+        return host.Services.GetRequiredService<StandInServer.World>();
     }
 
     // A first start through the agreement and a WeChat login, up to the main screen of the game scene.
