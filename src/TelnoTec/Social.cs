@@ -28,17 +28,13 @@ namespace TelnoTec
 		public static int copyToClipboard(string text)
 		{
 			int result = 0;
-			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
-			using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
-				result = currentActivity.Call<int>("copyToClipboard", new object[] { text });
+			result = Call<int>("copyToClipboard", text);
 			return result;
 		}
 
 		public static void OpenUrl(string url){
 			#if UNITY_ANDROID
-			using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
-			using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
-				currentActivity.Call("OpenUrl",url);
+			Call("OpenUrl",url);
 
 			#endif
 		}
@@ -86,9 +82,7 @@ namespace TelnoTec
 			try {
 				authDelegate = callback;
 				UnityEngine.Debug.Log("Authorize android");
-				using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
-				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
-					currentActivity.Call("weiLogin");
+				Call("weiLogin");
 			} 
 			catch (AndroidJavaException e) {
 				Debug.LogError (e.Message);
@@ -143,9 +137,7 @@ namespace TelnoTec
 			try {
 				shareDelegate = callback;
 				UnityEngine.Debug.Log("DirectShare android");
-				using (AndroidJavaClass UnityPlayer = new AndroidJavaClass(S_MainPlayer))
-				using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>(S_MainAct))
-					currentActivity.Call("wechatShare",new object[]{text,imagePath,title,targeturl});
+				Call("wechatShare",text,imagePath,title,targeturl);
 			}
 			catch (AndroidJavaException e) {
 				Debug.LogError (e.Message);
