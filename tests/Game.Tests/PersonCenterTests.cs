@@ -41,6 +41,8 @@ public class PersonCenterTests : IDisposable
     {
         Play.Do("click main/personCenterBtn");
         Shows("ID [Text \"ID: " + p.Id + "\"]");
+        // Its other request, the invitation data, which the invitation window reads when it starts.
+        Assert.True(Play.Until(() => GameManager.GetInstance().curInvitationWinData != null));
     }
 
     static void OpenWallet()
